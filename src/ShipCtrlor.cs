@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ShipCtrlor : MonoBehaviour {
+
+    /// <summary>
+    /// isPress is true between this tk2d button's down and up events.
+    /// </summary>
+    public tk2dButton ctrltor;
+    public bool isPress;
+	// Use this for initialization
+    void Start () {
+        ctrltor.ButtonUpEvent += OnUp;
+        ctrltor.ButtonDownEvent += OnDown;
+	}
+    void OnDown(tk2dButton evt)
+    {
+        isPress = true;
+    }
+    void OnUp(tk2dButton evt)
+    {
+        isPress = false;
+    }
+}

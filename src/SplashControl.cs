@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SplashControl : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        // The cover scene activates by itself once loading finishes.
+        Application.LoadLevelAsync("gamecover");
+	}
+}
