@@ -27,7 +27,7 @@ public static class ExtensionMethod
     /// </summary>
     /// <param name="a"></param>
     /// <returns></returns>
-    public static bool FloatEquleZero(float a)
+    public static bool FloatEquleZero(this float a)
     {
         return FloatEqule(a, 0);
     }

@@ -1,0 +1,119 @@
+// Stand-in for the publisher's share, more-games, rating, tip and analytics SDKs: example URLs, logs.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ZallalinSDKManager : MonoBehaviour
+{
+    static ZallalinSDKManager instance;
+
+    public string facebookUrl = "https://example.com/share/facebook";
+    public string twitterUrl = "https://example.com/share/twitter";
+    public string moreGamesUrl = "https://example.com/more-games";
+    public string removeAdsItemId = "removeads";
+
+    public GameUImenuAdjust stopMenu;
+    public GameUImenuAdjust overMenu;
+    public GameUImenuAdjust winMenu;
+    public GameUImenuAdjust startSurfaceControl;
+    public GameUImenuAdjust chooseLevelControl;
+    public GameUImenuAdjust helpControl;
+
+    int currentLastLevel;
+
+    public static ZallalinSDKManager GetInstance()
+    {
+        return ServiceObject.Get(ref instance);
+    }
+
+    public void SetCurrentLastLevel(int level)
+    {
+        currentLastLevel = level;
+        Debug.Log("ZallalinSDKManager: SetCurrentLastLevel " + currentLastLevel);
+    }
+
+    static void Open(string what, string url)
+    {
+        Debug.Log("ZallalinSDKManager: " + what + " " + url);
+        Application.OpenURL(url);
+    }
+
+    public static void ShareFaceBook() => Open("ShareFaceBook", GetInstance().facebookUrl);
+
+    public static void ShareTwitter() => Open("ShareTwitter", GetInstance().twitterUrl);
+
+    public static void MoreGames() => Open("MoreGames", GetInstance().moreGamesUrl);
+
+    public static void OnRemoveAds()
+    {
+        Debug.Log("ZallalinSDKManager: OnRemoveAds");
+        Unibiller.initiatePurchase(GetInstance().removeAdsItemId);
+    }
+
+    public static void InstantiateInterstitialAds()
+    {
+        Debug.Log("ZallalinSDKManager: InstantiateInterstitialAds");
+        SDKManager.Instance().ShowInterstitialAds(SDKManager.InterstitialAdsType.InterstitialAd);
+    }
+}
+
+public class RatemeLevelHandler : MonoBehaviour
+{
+    static RatemeLevelHandler instance;
+
+    public int levelsPerRating = 3;
+
+    readonly HashSet<string> completedLevels = new HashSet<string>();
+
+    public static RatemeLevelHandler GetInstance()
+    {
+        return ServiceObject.Get(ref instance);
+    }
+
+    public void CompleteLevel(string id, Action askForRating)
+    {
+        bool isNew = completedLevels.Add(id);
+        bool ask = isNew && levelsPerRating > 0 && completedLevels.Count % levelsPerRating == 0;
+        Debug.Log("RatemeLevelHandler: CompleteLevel " + id + " (" + completedLevels.Count + " distinct"
+            + (ask ? ", ask for a rating)" : ")"));
+        if (ask && askForRating != null)
+        {
+            askForRating();
+        }
+    }
+}
+
+public static class MessageBox
+{
+    public static void ShowTip(string text, string button, Action onButton)
+    {
+        Debug.Log("MessageBox: ShowTip \"" + text + "\" [" + button + "]");
+    }
+}
+
+public static class MoreGameButton
+{
+    public static void OpenMoreGames(bool houseAd, string from)
+    {
+        Debug.Log("MoreGameButton: OpenMoreGames from " + from + " (houseAd " + houseAd + ")");
+        Application.OpenURL(ZallalinSDKManager.GetInstance().moreGamesUrl);
+    }
+}
+
+public class GoogleAnalyticsV4 : MonoBehaviour
+{
+    static GoogleAnalyticsV4 current;
+
+    public static GoogleAnalyticsV4 instance
+    {
+        get
+        {
+            return ServiceObject.Get(ref current);
+        }
+    }
+
+    public void LogEvent(string category, string action, string label, long value)
+    {
+        Debug.Log("GoogleAnalyticsV4: LogEvent " + category + " / " + action + " / " + label + " / " + value);
+    }
+}

@@ -1,0 +1,144 @@
+// Stand-in for the Unity engine's UI, events and event-system parts (UnityEngine.UI, .Events, .EventSystems): state only.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
+    public class UnityEvent
+    {
+        [NonSerialized] List<UnityAction> calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
+        public void RemoveListener(UnityAction call) => calls?.Remove(call);
+        public void RemoveAllListeners() => calls?.Clear();
+        public void Invoke() => calls?.ToArray().ToList().ForEach(c => c());
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        [NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => (calls ??= new List<UnityAction<T0>>()).Add(call);
+        public void RemoveListener(UnityAction<T0> call) => calls?.Remove(call);
+        public void Invoke(T0 arg0) => calls?.ToArray().ToList().ForEach(c => c(arg0));
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+    public class EventSystem : MonoBehaviour
+    {
+    }
+
+    public class PointerEventData
+    {
+        public Vector2 position;
+        public Vector2 delta;
+        public PointerEventData(EventSystem eventSystem) { }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    [RequireComponent(typeof(RectTransform))]
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform => (RectTransform)transform;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+
+        /// <summary>The size of the sprite's rect.</summary>
+        public void SetNativeSize()
+        {
+            if (sprite != null)
+            {
+                rectTransform.sizeDelta = sprite.rect.size;
+            }
+        }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+    }
+
+    public class Button : Selectable
+    {
+        public UnityEvent onClick = new UnityEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public bool isOn = true;
+    }
+
+    public class Slider : Selectable
+    {
+        public float minValue;
+        public float maxValue = 1;
+        float current;
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+
+        /// <summary>Clamped to the slider's range; a change calls onValueChanged.</summary>
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (v != current)
+                {
+                    current = v;
+                    onValueChanged.Invoke(v);
+                }
+            }
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public enum Direction
+        {
+            LeftToRight, RightToLeft, BottomToTop, TopToBottom,
+        }
+
+        public Direction direction;
+        public RectTransform handleRect;
+        float current, handleSize = 0.2f;
+
+        public float value { get { return current; } set { current = Mathf.Clamp01(value); } }
+        public float size { get { return handleSize; } set { handleSize = Mathf.Clamp01(value); } }
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public RectTransform content;
+        public bool horizontal = true;
+        public bool vertical = true;
+    }
+}
