@@ -1,0 +1,154 @@
+using System.Linq;
+using PromotSystem;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ServiceTests : EngineTest
+{
+    [Fact]
+    public void J27_AdTestScreenRunsEachAdStepIntoItsNumberedConsole()
+    {
+        AdsTestDemo demo = null;
+        EngineHost.Build(() =>
+        {
+            demo = new GameObject("AdsTest").AddComponent<AdsTestDemo>();
+            demo.console = demo.gameObject.AddComponent<ScrollableText>();
+            demo.autoRefetch = demo.gameObject.AddComponent<Toggle>();
+            demo.showHouseadWhileNoAds = new GameObject("HouseAd").AddComponent<Toggle>();
+        });
+        SDKManager.Instance().showHouseAdWhileNoInterstitialAds = false;
+        IronSourceAdsManagers.Instance().autoRefetchWhileFetchFail = false;
+        EngineHost.Frame();
+        Assert.Same(IronSourceAdsManagers.Instance(), demo.manager);
+        Assert.False(demo.autoRefetch.isOn);
+        Assert.False(demo.showHouseadWhileNoAds.isOn);
+
+        demo.ShowRewardVideo();
+        demo.LoadBannerAd();
+        demo.HideBannerAd();
+        demo.ShowBannerAd();
+        demo.DestoryBanner();
+        demo.FetchAds();
+        demo.ShowInterstitialAd();
+        demo.ShowInterstitialAd();
+        demo.ShowInterstitialHouseAd();
+        demo.ShowRewardVideo();
+        demo.enabled = false;
+        demo.FetchAds();
+
+        Assert.Equal(new[]
+        {
+            "0--> SDKManager: WatchRewardAd (none loaded)",
+            "1--> SDKManager: LoadBannerAd (loaded, shown)",
+            "2--> SDKManager: HideBannerAd (hidden)",
+            "3--> SDKManager: ShowBannerAd (shown)",
+            "4--> SDKManager: DestroyBannerAd (destroyed)",
+            "5--> IronSourceAdsManagers: FetchAds (autoRefetchWhileFetchFail False)",
+            "6--> IronSourceAdsManagers: interstitial loaded",
+            "7--> IronSourceAdsManagers: reward video loaded",
+            "8--> SDKManager: ShowInterstitialAds InterstitialAd (shown)",
+            "9--> SDKManager: ShowInterstitialAds InterstitialAd (none loaded)",
+            "10--> SDKManager: ShowInterstitialAds InterstitialHouseAd (shown)",
+            "11--> SDKManager: WatchRewardAd (shown)",
+            "12--> OnRewardAdCompleted",
+        }, demo.console.messages);
+    }
+
+    [Fact]
+    public void J28_BillingAnswersUnpaidUntilATestCompletesTheRemoveAdsPurchase()
+    {
+        UnibillDemo billing = Make<UnibillDemo>();
+        UnibillDemo second = Make<UnibillDemo>();
+        GameUImenuAdjust menu = null;
+        EngineHost.Build(() =>
+        {
+            menu = new GameObject("WinMenu").AddComponent<GameUImenuAdjust>();
+            menu.menuType = MenuType.Win;
+            menu.removeAdsRectTransform = new GameObject("RemoveAds");
+            menu.buttonList = new[] { new GameObject("Next").AddComponent<GameUImenuAdjustElement>() };
+            menu.hasRemoveAdsStartPosition = new Vector3(5, 0, 0);
+        });
+        EngineHost.Frame();
+        Assert.True(second == null);
+        Assert.Same(billing, UnibillDemo.Instance);
+        Assert.Single(EngineHost.log, "onBillerReady:SUCCESS");
+
+        Make<GameLinkMethod>().OnRemoveAds();
+        SDKManager.Instance().ShowInterstitialAds(SDKManager.InterstitialAdsType.InterstitialHouseAd);
+        Assert.Contains("Purchase failed: removeads", EngineHost.log);
+        Assert.Equal("SDKManager: ShowInterstitialAds InterstitialHouseAd (shown)", EngineHost.log.Last());
+        Assert.True(menu.removeAdsRectTransform.activeSelf);
+
+        Unibiller.CompletePurchaseForTest("removeads");
+        SDKManager.Instance().ShowInterstitialAds(SDKManager.InterstitialAdsType.InterstitialHouseAd);
+        Assert.Contains("Remove Ads has now been purchased 1 times.", EngineHost.log);
+        Assert.Equal("SDKManager: ShowInterstitialAds InterstitialHouseAd (ads removed)", EngineHost.log.Last());
+        Assert.False(menu.removeAdsRectTransform.activeSelf);
+        Assert.Equal(new Vector3(5, 0, 0), menu.buttonList[0].transform.localPosition);
+    }
+
+    [Fact]
+    public void J29_LinksOpenTheirUrlsAndPromotionPlaysEachIntervalThenShakes()
+    {
+        GameLinkMethod links = Make<GameLinkMethod>();
+        links.OnShareFaceBook();
+        links.OnShareTwitter();
+        links.OnMoreGames();
+        ZallalinSDKManager z = ZallalinSDKManager.GetInstance();
+        Assert.Equal(new[] { z.facebookUrl, z.twitterUrl, z.moreGamesUrl }, EngineHost.openedUrls);
+
+        MoreGameAnimation more = null;
+        UITween shake = null;
+        EngineHost.Build(() =>
+        {
+            more = new GameObject("MoreGames").AddComponent<MoreGameAnimation>();
+            more.hasObject = new GameObject("Has");
+            more.noObject = new GameObject("No");
+            more.yoAnimation = more.hasObject.AddComponent<UiAnimation>();
+            more.timeDuration = 2;
+            shake = new GameObject("Shake").AddComponent<UITween>();
+            shake.tweenName = "yojoShake";
+            shake.tweenType = UITween.UITweenType.uiScale;
+        });
+        EngineHost.Frames(20, 0.25f);
+        Assert.True(more.noObject.activeSelf);
+        Assert.False(more.hasObject.activeSelf);
+        Assert.DoesNotContain(EngineHost.log, l => l.StartsWith("UiAnimation"));
+
+        PromotSystemManagers.Instance().enablePromot = true;
+        Time.timeScale = 0;
+        int Plays() => EngineHost.log.Count(l => l == "UiAnimation: PlayOnce Has (0.5 s, unscaled)");
+        // Plays in the first frame, whose time the animation already counts: it ends in the second.
+        EngineHost.Frames(2, 0.25f);
+        Assert.False(more.noObject.activeSelf);
+        Assert.Equal("UiAnimation: Has ended", EngineHost.log.Last());
+        Assert.True(shake.isTweening);
+        EngineHost.Frames(8, 0.25f);
+        Assert.Equal(1, Plays());
+        EngineHost.Frame(0.25f);
+        Assert.Equal(2, Plays());
+    }
+
+    [Fact]
+    public void Services_GameCallersReachTheirStandIns()
+    {
+        Make<LoadAd>();
+        Make<ExitDown>();
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frame();
+        GameRunCtrl run = Make<GameRunCtrl>();
+        run.pause = Make<pausemenu>();
+        run.ShowPause();
+        run.AddLevelId();
+        run.AddLevelId();
+        run.AddLevelId();
+        Make<WinMenu>().Show();
+
+        Assert.Contains("SDKManager: ShowInterstitialAds InterstitialAd (none loaded, house ad shown)", EngineHost.log);
+        Assert.Equal(2, EngineHost.log.Count(l => l == "SDKManager: ShowInterstitialAds InterstitialHouseAd (shown)"));
+        Assert.Single(EngineHost.log, "MessageBox: ShowTip \"Show Button\" [OK]");
+        Assert.Contains("ZallalinSDKManager: SetCurrentLastLevel 1", EngineHost.log);
+        Assert.Empty(EngineHost.exceptions);
+    }
+}
