@@ -8,7 +8,7 @@ using Xunit;
 public class LevelTests : EngineTest
 {
     /// <summary>
-    /// Loads level n as the game does and builds its scenes as the host: "Scene" holds the controller
+    /// Loads "Scene" and "Level&lt;n&gt;" and builds their objects as the host: "Scene" holds the controller
     /// with its menus and buttons, the boat and the cameras (GameRunCtrl.Start needs the boat, and the
     /// game adds Level&lt;n&gt; only after Scene); "Level&lt;n&gt;" holds the park zone and the pointer to it.
     /// Returns after the objects' Start.
