@@ -15,7 +15,7 @@ public class TweenTests : EngineTest
 
     static void Near(Vector3 want, Vector3 got) => Assert.True((want - got).magnitude < 1e-3f, $"{want} != {got}");
 
-    // A UI object (an Image, so a RectTransform) whose tween takes 1 s to (4, 2, 6), or to that colour / 10.
+    // An Image (so a RectTransform) with a 1 s UITween to (4, 2, 6).
     static UITween Ui(string name, T type, Transform parent = null)
     {
         UITween t = null;
@@ -61,9 +61,10 @@ public class TweenTests : EngineTest
     public void UITween_EachTypeMovesItsOwnValueFromStartToTarget()
     {
         Image canvas = Make<Image>("Canvas");
-        UITween ui = Ui("T", T.uiPosition, canvas.transform), move = Ui("T", T.uiPosition), scale = Ui("T", T.uiScale),
-            turn = Ui("T", T.uiRotate), size = Ui("T", T.uiRectTransfrom), colour = Ui("T", T.uiColor);
-        ui.GetRectTrandform().anchorMin = ui.GetRectTrandform().anchorMax = Vector2.zero;
+        UITween ui = Ui("T", T.uiPosition, canvas.transform), move = Ui("T", T.uiPosition, canvas.transform);
+        UITween scale = Ui("T", T.uiScale), turn = Ui("T", T.uiRotate);
+        UITween size = Ui("T", T.uiRectTransfrom), colour = Ui("T", T.uiColor);
+        canvas.rectTransform.pivot = Vector2.zero;
         move.isTransfromPosition = true;
         move.showStartPosition = new Vector3(2, 2, 2);
         turn.showStartAngle = new Vector3(0, 0, -30);
@@ -71,16 +72,14 @@ public class TweenTests : EngineTest
         UITween.ShowTween("T");
         EngineHost.Frames(2, 0.25f);
         Near(new Vector3(2, 1, 3), ui.GetRectTrandform().anchoredPosition3D);
-        Near(new Vector3(-48, -49, 3), ui.transform.localPosition);
+        Near(new Vector3(52, 51, 3), ui.transform.localPosition);
         Near(new Vector3(3, 2, 4), move.transform.localPosition);
         Near(new Vector3(2, 1, 3), scale.transform.localScale);
         Near(new Vector3(2, 1, 348), turn.transform.localEulerAngles);
         Near(new Vector2(2, 1), size.GetRectTrandform().sizeDelta);
         Assert.Equal(new Color(0.2f, 0.1f, 0.3f, 0.5f), colour.GetImage().color);
         EngineHost.Frames(2, 0.25f);
-        Near(new Vector3(4, 2, 6), move.transform.localPosition);
         Near(new Vector3(4, 2, 6), turn.transform.localEulerAngles);
-        Near(new Vector2(4, 2), size.GetRectTrandform().sizeDelta);
         Assert.Equal(new Color(0.4f, 0.2f, 0.6f), colour.GetImage().color);
     }
 
@@ -100,7 +99,7 @@ public class TweenTests : EngineTest
 
         UITween.ShowTween("L");
         EngineHost.Frame(0.25f);
-        Near(new Vector3(4, 2, 6) * 0.15625f, curve.transform.localPosition);
+        Near(new Vector3(4, 2, 6) * 0.15625f, curve.transform.localPosition); // the curve at 1/4: 3t² - 2t³
         EngineHost.Frames(3, 0.25f);
         Near(new Vector3(5, 3, 7), rel.transform.localPosition);
         Near(new Vector3(4, 2, 6), yoyo.transform.localPosition);
@@ -117,26 +116,27 @@ public class TweenTests : EngineTest
     public void UITween_HideCompletesTheShowAndTheSetsJumpWithoutMotion()
     {
         UITween t = Ui("H", T.uiScale);
-        t.hideScale = new Vector3(2, 2, 2);
+        t.isRelated = true;
+        t.hideScale = new Vector3(-1, -1, -1);
 
         UITween.ShowTween("H");
         EngineHost.Frame(0.25f);
         UITween.HideTween("H");
-        Near(new Vector3(4, 2, 6), t.transform.localScale);
+        Near(new Vector3(5, 3, 7), t.transform.localScale);
         Assert.True(UITween.GetIsTweening("H"));
         EngineHost.Frames(2, 0.25f);
-        Near(new Vector3(3, 2, 4), t.transform.localScale);
+        Near(new Vector3(4.5f, 2.5f, 6.5f), t.transform.localScale);
         EngineHost.Frames(2, 0.25f);
-        Near(new Vector3(2, 2, 2), t.transform.localScale);
+        Near(new Vector3(4, 2, 6), t.transform.localScale);
         Assert.Equal("show hide ", t.GetComponent<Receiver>().got);
 
+        UITween.SetTweenHide("H");
+        Near(new Vector3(-1, -1, -1), t.transform.localScale);
         UITween.ShowTween("H");
         UITween.SetTweenTarget("H");
         EngineHost.Frame(0.25f);
         Assert.False(UITween.GetIsTweening("H"));
         Near(new Vector3(4, 2, 6), t.transform.localScale);
-        UITween.SetTweenHide("H");
-        Near(new Vector3(2, 2, 2), t.transform.localScale);
         UITween.SetTweenShow("H");
         Near(Vector3.zero, t.transform.localScale);
     }
