@@ -89,6 +89,25 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
+    public void J28_WithoutItsInventoryBillingDeactivatesAndNeverStarts()
+    {
+        // The resource is taken out of the build for this test only.
+        string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "unibillInventory.json");
+        System.IO.File.Move(file, file + ".aside");
+        try
+        {
+            UnibillDemo billing = Make<UnibillDemo>();
+            EngineHost.Frame();
+            Assert.False(billing.gameObject.activeSelf);
+            Assert.DoesNotContain(EngineHost.log, line => line.StartsWith("Unibiller"));
+        }
+        finally
+        {
+            System.IO.File.Move(file + ".aside", file);
+        }
+    }
+
+    [Fact]
     public void J29_LinksOpenTheirUrlsAndPromotionPlaysEachIntervalThenShakes()
     {
         GameLinkMethod links = Make<GameLinkMethod>();
