@@ -135,6 +135,7 @@ namespace UnityEngine.UI
         public float size { get { return handleSize; } set { handleSize = Mathf.Clamp01(value); } }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content;
