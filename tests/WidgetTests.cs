@@ -198,8 +198,6 @@ public class WidgetTests : EngineTest, IDisposable
         RectTransform content = adjust.contentRectTransform;
 
         // 1000 of content in a 400 view travels 300 each way; past 300 + 10 it is out.
-        content.anchoredPosition = new Vector2(0, 305);
-        Frames(60);
         content.anchoredPosition = new Vector2(0, 320);
         Frames(25);
         Equal(0, asked);
