@@ -7,10 +7,8 @@ using static WidgetTests;
 using static UnityEngine.EngineHost;
 using static Xunit.Assert;
 
-public class EffectTests : EngineTest, IDisposable
+public class EffectTests : EngineTest
 {
-    public void Dispose() => Empty(exceptions);
-
     // Kept from its own Start and Update.
     static DW_BoatController Boat()
     {

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class FlowTests : EngineTest, IDisposable
+public class FlowTests : EngineTest
 {
     readonly List<string> loaded = new List<string>();
 
@@ -15,9 +15,6 @@ public class FlowTests : EngineTest, IDisposable
     {
         SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name + (mode == LoadSceneMode.Additive ? "+" : ""));
     }
-
-    /// <summary>A message that threw fails the test, though the frame loop went on.</summary>
-    public void Dispose() => Assert.Empty(EngineHost.exceptions);
 
     /// <summary>The host builds these objects each time the scene loads.</summary>
     static void OnScene(string name, Action build)
@@ -37,13 +34,6 @@ public class FlowTests : EngineTest, IDisposable
         EngineHost.Frame();
     }
 
-    static T Child<T>(Component parent, string name) where T : Component
-    {
-        var made = new GameObject(name).AddComponent<T>();
-        made.transform.SetParent(parent.transform, false);
-        return made;
-    }
-
     /// <summary>A tile as the level grid holds it: two digit slots, a lock, three star slots.</summary>
     static LevelItem Tile(int index, List<Sprite> digits, Sprite light, Sprite dark)
     {
@@ -52,10 +42,10 @@ public class FlowTests : EngineTest, IDisposable
         tile.numberSpritArray = digits;
         tile.lightStartSprite = light;
         tile.darkStarSprite = dark;
-        tile.levelNumImage = new[] { "Tens", "Ones" }.Select(n => Child<Image>(Child<RectTransform>(tile, n), "Digit")).ToArray();
-        tile.lockLevel = Child<Image>(tile, "Lock");
-        tile.starsParent = Child<RectTransform>(tile, "Stars");
-        Image[] stars = Enumerable.Range(1, 3).Select(i => Child<Image>(Child<RectTransform>(tile.starsParent, "Slot" + i), "Star")).ToArray();
+        tile.levelNumImage = new[] { "Tens", "Ones" }.Select(n => Add<Image>("Digit", Add<RectTransform>(n, tile))).ToArray();
+        tile.lockLevel = Add<Image>("Lock", tile);
+        tile.starsParent = Add<RectTransform>("Stars", tile);
+        Image[] stars = Enumerable.Range(1, 3).Select(i => Add<Image>("Star", Add<RectTransform>("Slot" + i, tile.starsParent))).ToArray();
         (tile.star1, tile.star2, tile.star3) = (stars[0], stars[1], stars[2]);
         return tile;
     }
@@ -203,12 +193,12 @@ public class FlowTests : EngineTest, IDisposable
         EngineHost.Build(() =>
         {
             setting = new GameObject("Setting").AddComponent<Setting>();
-            setting.music = Child<SoundButton>(setting, "Music");
-            setting.sound = Child<SoundButton>(setting, "Sound");
+            setting.music = Add<SoundButton>("Music", setting);
+            setting.sound = Add<SoundButton>("Sound", setting);
             setting.sound.isMusic = false;
-            setting.music.openSprite = Child<Image>(setting.music, "On");
-            setting.sound.openSprite = Child<Image>(setting.sound, "On");
-            panel = Child<UITween>(setting, "Panel");
+            setting.music.openSprite = Add<Image>("On", setting.music);
+            setting.sound.openSprite = Add<Image>("On", setting.sound);
+            panel = Add<UITween>("Panel", setting);
             (panel.tweenName, panel.tweenType, panel.showTargetScale) = ("Setting", UITween.UITweenType.uiScale, Vector3.one);
         });
         EngineHost.Frame();

@@ -15,12 +15,6 @@ public class LevelTests : EngineTest
     /// </summary>
     static GameRunCtrl PlayLevel(int level)
     {
-        T Add<T>(string name, Component parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent?.transform, false);
-            return go.AddComponent<T>();
-        }
         void Tweens(Component parent, params string[] names)
         {
             foreach (string name in names)
@@ -359,7 +353,6 @@ public class LevelTests : EngineTest
         GameRunCtrl.GetSingle().NextLevel(new GameObject("Next").AddComponent<Button>());
         Assert.True(EngineHost.FramesUntil(() => loaded.Count == 3, 300));
         Assert.Equal("levelselect", loaded[2]);
-        Assert.Empty(EngineHost.exceptions);
     }
 
     [Fact]

@@ -168,6 +168,5 @@ public class ServiceTests : EngineTest
         Assert.Equal(2, EngineHost.log.Count(l => l == "SDKManager: ShowInterstitialAds InterstitialHouseAd (shown)"));
         Assert.Single(EngineHost.log, "MessageBox: ShowTip \"Show Button\" [OK]");
         Assert.Contains("ZallalinSDKManager: SetCurrentLastLevel 1", EngineHost.log);
-        Assert.Empty(EngineHost.exceptions);
     }
 }

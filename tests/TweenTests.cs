@@ -13,8 +13,6 @@ public class TweenTests : EngineTest
         void YILIUIHide() => got += "hide ";
     }
 
-    static void Near(Vector3 want, Vector3 got) => Assert.True((want - got).magnitude < 1e-3f, $"{want} != {got}");
-
     // An Image (so a RectTransform) with a 1 s UITween to (4, 2, 6).
     static UITween Ui(string name, T type, Transform parent = null)
     {

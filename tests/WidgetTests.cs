@@ -9,20 +9,8 @@ using static ExtensionMethod;
 using static UnityEngine.EngineHost;
 using static Xunit.Assert;
 
-public class WidgetTests : EngineTest, IDisposable
+public class WidgetTests : EngineTest
 {
-    public void Dispose() => Empty(exceptions);
-
-    internal static void Near(Vector3 expected, Vector3 actual) =>
-        True((expected - actual).magnitude < 1e-3f, expected + " expected, got " + actual);
-
-    internal static T Add<T>(string name, Component parent = null) where T : Component
-    {
-        T made = new GameObject(name).AddComponent<T>();
-        made.transform.SetParent(parent?.transform);
-        return made;
-    }
-
     internal static T Scene<T>(Func<T> build)
     {
         T made = default;
