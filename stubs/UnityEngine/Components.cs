@@ -10,8 +10,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float aspect = 1.6f;
-        public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
         float[] cullDistances = new float[32];
 
@@ -101,7 +99,6 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time = 5;
     }
 
     public class Animator : Behaviour
@@ -109,7 +106,6 @@ namespace UnityEngine
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public float speed = 1;
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
     }
 
     public enum LightShadows
@@ -120,7 +116,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public LightShadows shadows;
-        public float intensity = 1;
     }
 
     public static class StaticBatchingUtility
@@ -151,7 +146,5 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }

@@ -13,9 +13,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get; private set; }
 
         public static float timeScale
         {
@@ -29,14 +26,12 @@ namespace UnityEngine
             deltaTime = dt * scale;
             time += deltaTime;
             unscaledTime += dt;
-            frameCount++;
         }
 
         internal static void Reset()
         {
             scale = 1;
             deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
-            frameCount = 0;
         }
     }
 
@@ -57,17 +52,14 @@ namespace UnityEngine
     {
         public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     /// <summary>Fed by the host through EngineHost.</summary>
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         internal static Touch[] touchList = new Touch[0];
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static int touchCount => touchList.Length;
@@ -83,7 +75,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame();
-            held.Clear();
             touchList = new Touch[0];
         }
     }
@@ -114,8 +105,6 @@ namespace UnityEngine
         /// <summary>The single scene last loaded; additive loads leave it as it is.</summary>
         public static string loadedLevelName { get; internal set; } = "";
         public static RuntimePlatform platform => EngineHost.platform;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
 
         static AsyncOperation Queue(string name, bool additive, int frames)
         {
@@ -149,21 +138,15 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         static T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public static class Debug
     {
         public static void Log(object message) => EngineHost.Log(message?.ToString());
-        public static void LogWarning(object message) => EngineHost.Log("Warning: " + message);
         public static void LogError(object message) => EngineHost.Log("Error: " + message);
         public static void LogException(Exception e) => EngineHost.Log("Exception: " + e);
     }
@@ -211,7 +194,6 @@ namespace UnityEngine
         }
 
         public static int NameToLayer(string layerName) => Names.Where(n => n.Value == layerName).Select(n => n.Key).DefaultIfEmpty(-1).First();
-        public static string LayerToName(int layer) => Names.TryGetValue(layer, out string n) ? n : "";
         public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
     }
 
@@ -262,8 +244,6 @@ namespace UnityEngine.SceneManagement
     {
         /// <summary>Raised when a scene loads: the host builds that scene's objects here.</summary>
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene() => new Scene { name = Application.loadedLevelName };
 
         internal static void RaiseLoaded(string name, bool additive) =>
             sceneLoaded?.Invoke(new Scene { name = name }, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);

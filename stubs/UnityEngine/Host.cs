@@ -83,18 +83,10 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>The key goes down for the next frame and stays held until released.</summary>
-        public static void PressKey(KeyCode key)
-        {
-            Input.held.Add(key);
-            Input.down.Add(key);
-        }
+        /// <summary>The key goes down, or up, in the next frame.</summary>
+        public static void PressKey(KeyCode key) => Input.down.Add(key);
 
-        public static void ReleaseKey(KeyCode key)
-        {
-            Input.held.Remove(key);
-            Input.up.Add(key);
-        }
+        public static void ReleaseKey(KeyCode key) => Input.up.Add(key);
 
         /// <summary>The touches the device reports from the next frame on, until set again.</summary>
         public static void SetTouches(params Touch[] touches) => Input.touchList = touches;

@@ -20,7 +20,6 @@ namespace UnityEngine
         public float angularDrag = 0.05f;
         public float mass = 1;
         public bool isKinematic;
-        public bool useGravity = true;
 
         static Vector3 Change(Vector3 f, ForceMode mode, float mass) =>
             mode == ForceMode.VelocityChange ? f : mode == ForceMode.Impulse ? f / mass
@@ -48,9 +47,7 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public Vector3 normal;
         public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public class Collision
@@ -58,8 +55,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public class Collider : Component
@@ -114,7 +109,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            hitInfo = new RaycastHit { collider = this, point = ray.GetPoint(near), distance = near, normal = -ray.direction };
+            hitInfo = new RaycastHit { collider = this, point = ray.GetPoint(near), distance = near };
             return true;
         }
     }

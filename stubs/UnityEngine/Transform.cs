@@ -73,10 +73,6 @@ namespace UnityEngine
             return new Vector3(v.x / s.x, v.y / s.y, v.z / s.z);
         }
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public void Translate(Vector3 d) => localPositionField += d;
-        public void Rotate(Vector3 eulers) => localRotationField = localRotationField * Quaternion.Euler(eulers);
         public void LookAt(Transform target) => LookAt(target.position);
 
         public void LookAt(Vector3 worldPosition)

@@ -6,7 +6,6 @@ using System.Linq;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
@@ -17,15 +16,6 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) => calls?.Remove(call);
         public void RemoveAllListeners() => calls?.Clear();
         public void Invoke() => calls?.ToArray().ToList().ForEach(c => c());
-    }
-
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        [NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => (calls ??= new List<UnityAction<T0>>()).Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls?.Remove(call);
-        public void Invoke(T0 arg0) => calls?.ToArray().ToList().ForEach(c => c(arg0));
     }
 }
 
@@ -44,7 +34,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position;
-        public Vector2 delta;
         public PointerEventData(EventSystem eventSystem) { }
     }
 }
@@ -57,7 +46,6 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
@@ -83,13 +71,11 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
         public Graphic targetGraphic;
     }
 
     public class Button : Selectable
     {
-        public UnityEvent onClick = new UnityEvent();
     }
 
     public class Toggle : Selectable
@@ -102,22 +88,9 @@ namespace UnityEngine.UI
         public float minValue;
         public float maxValue = 1;
         float current;
-        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
 
-        /// <summary>Clamped to the slider's range; a change calls onValueChanged.</summary>
-        public float value
-        {
-            get { return current; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v != current)
-                {
-                    current = v;
-                    onValueChanged.Invoke(v);
-                }
-            }
-        }
+        /// <summary>Clamped to the slider's range.</summary>
+        public float value { get { return current; } set { current = Mathf.Clamp(value, minValue, maxValue); } }
     }
 
     public class Scrollbar : Selectable
