@@ -200,14 +200,8 @@ namespace UnityEngine
             {
                 return CloneTree(go);
             }
-            if (original is Component c)
-            {
-                return CloneTree(c.gameObject).components[c.gameObject.components.IndexOf(c)];
-            }
-            var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            CopyFields(original, copy, new Dictionary<object, object>(), true);
-            copy.name = original.name + "(Clone)";
-            return copy;
+            var c = (Component)original;
+            return CloneTree(c.gameObject).components[c.gameObject.components.IndexOf(c)];
         }
 
         /// <summary>Clones the whole tree; references inside it point at the clones. Awake runs once
@@ -221,7 +215,7 @@ namespace UnityEngine
                 GameObject root = Create(source, null, map);
                 foreach (var pair in map.Where(p => p.Key is Component).ToArray())
                 {
-                    CopyFields(pair.Key, pair.Value, map, false);
+                    CopyFields(pair.Key, pair.Value, map);
                 }
                 root.name = source.name + "(Clone)";
                 root.transform.localPosition = source.transform.position;
@@ -264,11 +258,11 @@ namespace UnityEngine
 
         /// <summary>Unity's serialized fields: every field of an engine type; public or [SerializeField]
         /// fields of a script or [Serializable] class.</summary>
-        static void CopyFields(object source, object target, Dictionary<object, object> map, bool engine)
+        static void CopyFields(object source, object target, Dictionary<object, object> map)
         {
             for (Type t = source.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
-                bool engineType = engine || t.Assembly == typeof(Object).Assembly;
+                bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(Members | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)
@@ -321,7 +315,7 @@ namespace UnityEngine
             if (t.IsDefined(typeof(SerializableAttribute)))
             {
                 object copy = Activator.CreateInstance(t, true);
-                CopyFields(v, copy, map, false);
+                CopyFields(v, copy, map);
                 return copy;
             }
             return Keep;

@@ -64,18 +64,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>(), offsets = new Dictionary<string, Vector2>();
+        readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>(), offsets = new Dictionary<string, Vector2>();
         public Color color = Color.white;
-
-        public Material() { }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-            scales = new Dictionary<string, Vector2>(source.scales);
-            offsets = new Dictionary<string, Vector2>(source.offsets);
-        }
 
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
