@@ -262,7 +262,7 @@ public class DW_BoatController : MonoBehaviour
 
     private void PlayHitSound()
     {
-        hitSound.mute = !Main.GetSingle().isMusicOn;
+        hitSound.mute = !Main.GetSingle().isSoundOn;
         hitSound.loop = false;
         hitSound.Play();
     }

@@ -387,9 +387,7 @@ public class UITween : MonoBehaviour
         switch (tweenType)
         {
             case UITweenType.uiPosition:
-                // This uses the field set in Awake rather than GetRectTrandform, so it depends on
-                // Awake having run.
-                rectTransform.DOKill();
+                transform.DOKill();
 
                 if (isTransfromPosition == false)
                 {
@@ -436,7 +434,7 @@ public class UITween : MonoBehaviour
         switch (tweenType)
         {
             case UITweenType.uiPosition:
-                rectTransform.DOKill();
+                transform.DOKill();
 
                 if (isTransfromPosition == false)
                 {

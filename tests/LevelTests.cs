@@ -234,9 +234,11 @@ public class LevelTests : EngineTest
         DW_BoatController boat = run.ship;
         boat.MovementSpeed = 40;
         boat.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 6);
+        Main.GetSingle().isSoundOn = false; // the music stays on
         BoxCollider rock = new GameObject("Rock").AddComponent<BoxCollider>();
         float left = run.gameTime;
         EngineHost.Frame();
+        Assert.True(boat.hitSound.mute);
         // 6 off for the hit, then a frame of coasting.
         Assert.InRange(boat.MovementSpeed, 33.8f, 33.9f);
         Assert.InRange(run.gameTime, left - 5.02f, left - 5.01f);

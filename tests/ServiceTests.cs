@@ -60,16 +60,21 @@ public class ServiceTests : EngineTest
     {
         UnibillDemo billing = Make<UnibillDemo>();
         UnibillDemo second = Make<UnibillDemo>();
-        GameUImenuAdjust menu = null;
-        EngineHost.Build(() =>
+        GameUImenuAdjust Menu(MenuType type)
         {
-            menu = new GameObject("WinMenu").AddComponent<GameUImenuAdjust>();
-            menu.menuType = MenuType.Win;
-            menu.removeAdsRectTransform = new GameObject("RemoveAds");
-            menu.buttonList = new[] { new GameObject("Next").AddComponent<GameUImenuAdjustElement>() };
-            menu.hasRemoveAdsStartPosition = new Vector3(5, 0, 0);
-        });
-        EngineHost.Frame();
+            GameUImenuAdjust made = null;
+            EngineHost.Build(() =>
+            {
+                made = new GameObject(type + "Menu").AddComponent<GameUImenuAdjust>();
+                made.menuType = type;
+                made.removeAdsRectTransform = new GameObject("RemoveAds");
+                made.buttonList = new[] { new GameObject("Next").AddComponent<GameUImenuAdjustElement>() };
+                made.hasRemoveAdsStartPosition = new Vector3(5, 0, 0);
+            });
+            EngineHost.Frame();
+            return made;
+        }
+        GameUImenuAdjust menu = Menu(MenuType.Win);
         Assert.True(second == null);
         Assert.Same(billing, UnibillDemo.Instance);
         Assert.Single(EngineHost.log, "onBillerReady:SUCCESS");
@@ -86,6 +91,9 @@ public class ServiceTests : EngineTest
         Assert.Equal("SDKManager: ShowInterstitialAds InterstitialHouseAd (ads removed)", EngineHost.log.Last());
         Assert.False(menu.removeAdsRectTransform.activeSelf);
         Assert.Equal(new Vector3(5, 0, 0), menu.buttonList[0].transform.localPosition);
+        GameUImenuAdjust later = Menu(MenuType.Pause);
+        Assert.False(later.removeAdsRectTransform.activeSelf);
+        Assert.Equal(new Vector3(5, 0, 0), later.buttonList[0].transform.localPosition);
     }
 
     [Fact]

@@ -53,6 +53,24 @@ public class TweenTests : EngineTest
         Near(new Vector3(4, 2, 6), a.transform.localScale);
         Near(Vector3.one, off.transform.localScale);
         Near(Vector3.one, other.transform.localScale);
+
+        // A jump stops a running move of a plain transform (no RectTransform).
+        UITween move = Make<UITween>("Move");
+        move.tweenName = "Move";
+        move.isTransfromPosition = true;
+        move.showTime = 1;
+        move.showTargetPosition = new Vector3(4, 2, 6);
+        move.hidePosition = new Vector3(-1, 0, 0);
+        UITween.ShowTween("Move");
+        EngineHost.Frame(0.25f);
+        UITween.SetTweenHide("Move");
+        EngineHost.Frames(2, 0.25f);
+        Near(move.hidePosition, move.transform.localPosition);
+        UITween.ShowTween("Move");
+        EngineHost.Frame(0.25f);
+        UITween.SetTweenTarget("Move");
+        EngineHost.Frames(2, 0.25f);
+        Near(move.showTargetPosition, move.transform.localPosition);
     }
 
     [Fact]

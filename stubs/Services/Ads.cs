@@ -37,7 +37,7 @@ public class SDKManager : MonoBehaviour
         return ServiceObject.Get(ref instance);
     }
 
-    static bool AdsRemoved => PlayerPrefs.GetInt("SDKManager.removeAds", 0) == 1;
+    internal static bool AdsRemoved => PlayerPrefs.GetInt("SDKManager.removeAds", 0) == 1;
 
     static IronSourceAdsManagers Ads => IronSourceAdsManagers.Instance();
 
@@ -98,8 +98,7 @@ public class SDKManager : MonoBehaviour
         PlayerPrefs.SetInt("SDKManager.removeAds", 1);
         bannerLoaded = bannerShown = false;
         Log("OnBuy", "");
-        ZallalinSDKManager z = ZallalinSDKManager.GetInstance();
-        foreach (GameUImenuAdjust menu in new[] { z.stopMenu, z.overMenu, z.winMenu, z.startSurfaceControl, z.chooseLevelControl, z.helpControl })
+        foreach (GameUImenuAdjust menu in ZallalinSDKManager.GetInstance().menus)
         {
             if (menu != null)
             {

@@ -12,14 +12,25 @@ public class ZallalinSDKManager : MonoBehaviour
     public string moreGamesUrl = "https://example.com/more-games";
     public string removeAdsItemId = "removeads";
 
-    public GameUImenuAdjust stopMenu;
-    public GameUImenuAdjust overMenu;
-    public GameUImenuAdjust winMenu;
-    public GameUImenuAdjust startSurfaceControl;
-    public GameUImenuAdjust chooseLevelControl;
-    public GameUImenuAdjust helpControl;
+    // The menu slots; a menu that registers after remove ads was bought takes that layout at once.
+    internal readonly GameUImenuAdjust[] menus = new GameUImenuAdjust[6];
+    public GameUImenuAdjust stopMenu { get => menus[0]; set => Register(0, value); }
+    public GameUImenuAdjust overMenu { get => menus[1]; set => Register(1, value); }
+    public GameUImenuAdjust winMenu { get => menus[2]; set => Register(2, value); }
+    public GameUImenuAdjust startSurfaceControl { get => menus[3]; set => Register(3, value); }
+    public GameUImenuAdjust chooseLevelControl { get => menus[4]; set => Register(4, value); }
+    public GameUImenuAdjust helpControl { get => menus[5]; set => Register(5, value); }
 
     int currentLastLevel;
+
+    void Register(int slot, GameUImenuAdjust menu)
+    {
+        menus[slot] = menu;
+        if (menu != null && SDKManager.AdsRemoved)
+        {
+            menu.SetHasRemoveAdsStateMenu();
+        }
+    }
 
     public static ZallalinSDKManager GetInstance()
     {
