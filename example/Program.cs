@@ -49,7 +49,6 @@ SceneManager.sceneLoaded += (scene, mode) =>
     }
 };
 
-EngineHost.echoLog = false;
 Application.LoadLevel("Boot");
 Play(() => cover != null, 5);
 Console.WriteLine("Tap Start.");

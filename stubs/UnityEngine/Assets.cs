@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Instantiate's cloning and Resources' prefabs, read from plain data files.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,10 +10,10 @@ namespace UnityEngine
 {
     /// <summary>
     /// A prefab is a file Resources/&lt;path&gt;.prefab holding one object as JSON: "name", "layer"
-    /// (number or name), "active", "components" (each a "type" and the values of its fields or
-    /// properties) and "children". A string given to a field of GameObject or component type is a
-    /// path from the prefab's root ("" is the root, "A/B" a grandchild); one given to an asset field
-    /// (Sprite, AudioClip, Material) names a blank placeholder asset. Other files load as TextAssets.
+    /// (a name), "components" (each a "type" and the values of its fields: numbers, booleans,
+    /// vectors as [x, y], arrays) and "children". A string given to a field of GameObject or component
+    /// type is a path from the prefab's root ("" is the root, "A/B" a grandchild); one given to an
+    /// asset field (AudioClip) names a blank placeholder asset. Other files load as TextAssets.
     /// </summary>
     internal static class Assets
     {
@@ -68,11 +67,7 @@ namespace UnityEngine
             var go = new GameObject(e.TryGetProperty("name", out JsonElement n) ? n.GetString() : "GameObject");
             if (e.TryGetProperty("layer", out JsonElement layer))
             {
-                go.layer = layer.ValueKind == JsonValueKind.String ? LayerMask.NameToLayer(layer.GetString()) : layer.GetInt32();
-            }
-            if (e.TryGetProperty("active", out JsonElement active))
-            {
-                go.activeField = active.GetBoolean();
+                go.layer = LayerMask.NameToLayer(layer.GetString());
             }
             if (parent != null)
             {
@@ -104,15 +99,9 @@ namespace UnityEngine
             for (Type t = target.GetType(); t != null; t = t.BaseType)
             {
                 FieldInfo f = t.GetField(name, Members | BindingFlags.DeclaredOnly);
-                PropertyInfo p = f == null ? t.GetProperty(name, Members | BindingFlags.DeclaredOnly) : null;
                 if (f != null)
                 {
                     f.SetValue(target, Convert(value, f.FieldType, root));
-                    return;
-                }
-                if (p != null && p.CanWrite)
-                {
-                    p.SetValue(target, Convert(value, p.PropertyType, root));
                     return;
                 }
             }
@@ -121,57 +110,25 @@ namespace UnityEngine
 
         static object Convert(JsonElement v, Type t, GameObject root)
         {
-            if (v.ValueKind == JsonValueKind.Null)
-            {
-                return null;
-            }
             if (typeof(Object).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.String)
             {
                 return Reference(v.GetString(), t, root);
             }
-            if (t.IsEnum)
+            if (t.IsPrimitive)
             {
-                return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString()) : Enum.ToObject(t, v.GetInt32());
+                return System.Convert.ChangeType(v.ValueKind == JsonValueKind.Number ? v.GetDouble() : (object)v.GetBoolean(), t);
             }
-            if (t == typeof(LayerMask))
+            var items = v.EnumerateArray().ToList();
+            if (t == typeof(Vector2))
             {
-                return (LayerMask)v.GetInt32();
+                return new Vector2(items[0].GetSingle(), items[1].GetSingle());
             }
-            if (t.IsPrimitive || t == typeof(string))
+            var array = Array.CreateInstance(t.GetElementType(), items.Count);
+            for (int i = 0; i < items.Count; i++)
             {
-                return v.ValueKind == JsonValueKind.String ? v.GetString() : System.Convert.ChangeType(v.ValueKind == JsonValueKind.Number ? v.GetDouble() : (object)v.GetBoolean(), t);
+                array.SetValue(Convert(items[i], t.GetElementType(), root), i);
             }
-            if (v.ValueKind == JsonValueKind.Array)
-            {
-                var items = v.EnumerateArray().ToList();
-                if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color) || t == typeof(Quaternion))
-                {
-                    float[] f = items.Select(i => i.GetSingle()).ToArray();
-                    return t == typeof(Vector2) ? new Vector2(f[0], f[1]) : t == typeof(Vector3) ? new Vector3(f[0], f[1], f[2])
-                        : t == typeof(Quaternion) ? Quaternion.Euler(f[0], f[1], f[2]) : (object)new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1);
-                }
-                Type element = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                IList list = t.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(t);
-                for (int i = 0; i < items.Count; i++)
-                {
-                    object item = Convert(items[i], element, root);
-                    if (t.IsArray)
-                    {
-                        list[i] = item;
-                    }
-                    else
-                    {
-                        list.Add(item);
-                    }
-                }
-                return list;
-            }
-            object made = Activator.CreateInstance(t, true);
-            foreach (JsonProperty p in v.EnumerateObject())
-            {
-                SetMember(made, p.Name, p.Value, root);
-            }
-            return made;
+            return array;
         }
 
         static Object Reference(string path, Type t, GameObject root)
@@ -179,7 +136,7 @@ namespace UnityEngine
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 Transform at = root.transform;
-                foreach (string part in path.Split('/').Where(s => s.Length > 0 && s != "."))
+                foreach (string part in path.Split('/').Where(s => s.Length > 0))
                 {
                     at = at.Find(part) ?? throw new ArgumentException("No object " + path + " in prefab " + root.name);
                 }
@@ -194,19 +151,9 @@ namespace UnityEngine
             return asset;
         }
 
-        internal static Object Instantiate(Object original)
-        {
-            if (original is GameObject go)
-            {
-                return CloneTree(go);
-            }
-            var c = (Component)original;
-            return CloneTree(c.gameObject).components[c.gameObject.components.IndexOf(c)];
-        }
-
         /// <summary>Clones the whole tree; references inside it point at the clones. Awake runs once
         /// the fields are set.</summary>
-        static GameObject CloneTree(GameObject source)
+        internal static GameObject Instantiate(GameObject source)
         {
             var map = new Dictionary<object, object>();
             World.deferDepth++;
@@ -230,7 +177,7 @@ namespace UnityEngine
 
         static GameObject Create(GameObject source, Transform parent, Dictionary<object, object> map)
         {
-            var go = new GameObject(source.name) { layer = source.layer, tag = source.tag, activeField = source.activeField };
+            var go = new GameObject(source.name) { layer = source.layer, activeField = source.activeField };
             if (source.transform is RectTransform)
             {
                 go.AddComponent<RectTransform>();
@@ -257,7 +204,7 @@ namespace UnityEngine
         }
 
         /// <summary>Unity's serialized fields: every field of an engine type; public or [SerializeField]
-        /// fields of a script or [Serializable] class.</summary>
+        /// fields of a script.</summary>
         static void CopyFields(object source, object target, Dictionary<object, object> map)
         {
             for (Type t = source.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
@@ -300,22 +247,6 @@ namespace UnityEngine
                 {
                     copy.SetValue(CloneValue(a.GetValue(i), map), i);
                 }
-                return copy;
-            }
-            Type t = v.GetType();
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var list = (IList)Activator.CreateInstance(t);
-                foreach (object item in (IList)v)
-                {
-                    list.Add(CloneValue(item, map));
-                }
-                return list;
-            }
-            if (t.IsDefined(typeof(SerializableAttribute)))
-            {
-                object copy = Activator.CreateInstance(t, true);
-                CopyFields(v, copy, map);
                 return copy;
             }
             return Keep;

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): camera, sound, particles, renderers and assets, as state only.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
         public float farClipPlane = 1000;
         float[] cullDistances = new float[32];
 
-        public static Camera main => FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.tag == "MainCamera" ? 0 : 1).FirstOrDefault();
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
 
@@ -65,7 +63,6 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>(), offsets = new Dictionary<string, Vector2>();
-        public Color color = Color.white;
 
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
@@ -80,7 +77,6 @@ namespace UnityEngine
         public bool enabled = true;
         public Material[] materials = new Material[0];
         public bool isPartOfStaticBatch { get; internal set; }
-        public Material material => materials.FirstOrDefault();
     }
 
     public class MeshRenderer : Renderer
@@ -105,7 +101,6 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public LightShadows shadows;
     }
 
     public static class StaticBatchingUtility

@@ -8,44 +8,35 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float scale = 1;
+        public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
 
-        public static float timeScale
-        {
-            get { return scale; }
-            set { scale = Math.Max(0, value); }
-        }
-
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
-            deltaTime = dt * scale;
+            deltaTime = dt * timeScale;
             time += deltaTime;
             unscaledTime += dt;
         }
 
         internal static void Reset()
         {
-            scale = 1;
+            timeScale = 1;
             deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
         }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        Escape = 27, A = 97, D = 100, S = 115, W = 119, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
     }
 
     public enum TouchPhase
     {
-        Began, Moved, Stationary, Ended, Canceled,
+        Began, Moved, Ended, Canceled,
     }
 
     public struct Touch
@@ -87,8 +78,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4,
-        WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13,
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, Android = 11,
     }
 
     public class AsyncOperation
@@ -154,7 +144,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) => Assets.Load(path);
-        public static T Load<T>(string path) where T : Object => Assets.Load(path) as T;
     }
 
     /// <summary>Layer names from the project's settings file (ProjectSettings/Layers.txt: "index name").</summary>
@@ -162,12 +151,6 @@ namespace UnityEngine
     {
         static Dictionary<int, string> names;
         int mask;
-
-        public int value
-        {
-            get { return mask; }
-            set { mask = value; }
-        }
 
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int m) => new LayerMask { mask = m };
@@ -178,15 +161,11 @@ namespace UnityEngine
             {
                 if (names == null)
                 {
-                    names = new Dictionary<int, string> { [0] = "Default", [1] = "TransparentFX", [2] = "Ignore Raycast", [4] = "Water", [5] = "UI" };
-                    string file = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Layers.txt");
-                    if (File.Exists(file))
+                    names = new Dictionary<int, string>();
+                    foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Layers.txt")).Where(l => l.Trim().Length > 0))
                     {
-                        foreach (string line in File.ReadAllLines(file).Where(l => l.Trim().Length > 0))
-                        {
-                            string[] parts = line.Trim().Split(new[] { ' ' }, 2);
-                            names[int.Parse(parts[0])] = parts[1];
-                        }
+                        string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+                        names[int.Parse(parts[0])] = parts[1];
                     }
                 }
                 return names;

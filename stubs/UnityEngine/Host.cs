@@ -14,8 +14,6 @@ namespace UnityEngine
     public static class EngineHost
     {
         public static RuntimePlatform platform = RuntimePlatform.Android;
-        /// <summary>Also print each log line to the console.</summary>
-        public static bool echoLog;
         public static readonly List<string> log = new List<string>();
         /// <summary>Exceptions thrown by messages: logged, and the frame went on, as in Unity.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
@@ -94,10 +92,6 @@ namespace UnityEngine
         internal static void Log(string line)
         {
             log.Add(line);
-            if (echoLog)
-            {
-                Console.WriteLine(line);
-            }
         }
     }
 
@@ -183,11 +177,7 @@ namespace UnityEngine
 
         internal static void DestroyNow(Object obj)
         {
-            if (!Object.Alive(obj))
-            {
-                return;
-            }
-            if (obj is GameObject root)
+            if (Object.Alive(obj) && obj is GameObject root)
             {
                 var all = root.transform.Subtree().Select(t => t.gameObject).ToList();
                 var wasActive = all.Select(g => g.activeInHierarchy).ToList();
@@ -209,23 +199,6 @@ namespace UnityEngine
                     g.destroyed = true;
                     objects.Remove(g);
                 }
-            }
-            else if (obj is Component c && !(c is Transform))
-            {
-                if (c is MonoBehaviour mb && mb.awoken)
-                {
-                    if (mb.enabled && mb.gameObject.activeInHierarchy)
-                    {
-                        Messages.Send(mb, "OnDisable");
-                    }
-                    Messages.Send(mb, "OnDestroy");
-                }
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-            }
-            else if (!(obj is Component))
-            {
-                obj.destroyed = true;
             }
         }
 

@@ -53,8 +53,8 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Assets.Instantiate(original);
-        public static Object Instantiate(Object original) => Assets.Instantiate(original);
+        public static T Instantiate<T>(T original) where T : Object => (T)(Object)Assets.Instantiate((GameObject)(Object)original);
+        public static Object Instantiate(Object original) => Assets.Instantiate((GameObject)original);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
@@ -67,10 +67,6 @@ namespace UnityEngine
                 if (!go.activeInHierarchy)
                 {
                     continue;
-                }
-                if (go is T g)
-                {
-                    result.Add(g);
                 }
                 result.AddRange(go.components.OfType<T>().Where(c => Alive(c)));
             }
@@ -91,11 +87,8 @@ namespace UnityEngine
         internal bool isAsset;
         internal bool keepOnLoad, deferred;
         public int layer;
-        public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             isAsset = World.buildingAsset;
@@ -104,10 +97,6 @@ namespace UnityEngine
             if (!isAsset)
             {
                 World.objects.Add(this);
-            }
-            foreach (Type t in components)
-            {
-                AddComponent(t);
             }
         }
 
@@ -215,14 +204,9 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            bool received = false;
             foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
             {
-                received |= Messages.Send(mb, methodName, value == null ? null : new[] { value });
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Messages.Send(mb, methodName, value == null ? null : new[] { value });
             }
         }
     }
@@ -238,7 +222,6 @@ namespace UnityEngine
         }
 
         public Transform transform => go.transform;
-        public string tag => go.tag;
 
         public override string name
         {
@@ -248,11 +231,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force, Acceleration, Impulse, VelocityChange,
+        VelocityChange = 2,
     }
 
     /// <summary>No gravity and no collision response: the body only moves by its velocities.</summary>
@@ -18,17 +18,12 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float drag;
         public float angularDrag = 0.05f;
-        public float mass = 1;
         public bool isKinematic;
 
-        static Vector3 Change(Vector3 f, ForceMode mode, float mass) =>
-            mode == ForceMode.VelocityChange ? f : mode == ForceMode.Impulse ? f / mass
-            : mode == ForceMode.Acceleration ? f * Time.deltaTime : f * Time.deltaTime / mass;
-
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode, mass);
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += Change(torque, mode, mass);
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
+        // Every call passes VelocityChange: the force is added to the velocity as it is.
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += force;
+        public void AddTorque(Vector3 torque, ForceMode mode) => angularVelocity += torque;
+        public void AddTorque(float x, float y, float z, ForceMode mode) => AddTorque(new Vector3(x, y, z), mode);
 
         internal void Integrate(float dt)
         {
@@ -126,8 +121,6 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~4;
         internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
-
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
 
         /// <summary>The nearest box on the layers of the mask between the two points.</summary>
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)

@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
-        public void RemoveListener(UnityAction call) => calls?.Remove(call);
-        public void RemoveAllListeners() => calls?.Clear();
         public void Invoke() => calls?.ToArray().ToList().ForEach(c => c());
     }
 }

@@ -19,9 +19,8 @@ public class tk2dButton : MonoBehaviour
             Touch touch = Input.GetTouch(i);
             if (!pressed && touch.phase == TouchPhase.Began)
             {
-                Camera cam = viewCamera != null ? viewCamera : Camera.main;
                 Collider col = GetComponent<Collider>();
-                if (cam != null && col != null && col.Raycast(cam.ScreenPointToRay(touch.position), out RaycastHit hit, float.MaxValue))
+                if (viewCamera != null && col != null && col.Raycast(viewCamera.ScreenPointToRay(touch.position), out RaycastHit hit, float.MaxValue))
                 {
                     pressed = true;
                     fingerId = touch.fingerId;
