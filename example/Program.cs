@@ -181,6 +181,6 @@ GameRunCtrl LevelScene()
     boat.shipCamera.gameObject.AddComponent<Camera>();
     boat.shipCamera.target = boat.transform;
     boat.shipCamera.cameraList.Add(new SmoothFollowData { name = "Behind", distance = 8, height = 3, rotationDamping = 3, heightDamping = 2 });
-    boat.shipCamera.cameraList.Add(new SmoothFollowData { name = "Far", distance = 15, height = 6 });
+    boat.shipCamera.cameraList.Add(new SmoothFollowData { name = "Far", distance = 15, height = 6, rotationDamping = 3, heightDamping = 2 });
     return ctrl;
 }

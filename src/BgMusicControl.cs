@@ -20,12 +20,12 @@ public class BgMusicControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Plays the clip at index (clamped to the list) in a loop; a clip already playing carries on.
+    /// Plays the clip at index in a loop; a clip already playing carries on.
     /// Mute silences it without stopping it.
     /// </summary>
     public void PlayBgMusic(int index, bool mute)
     {
-        AudioClip clip = musicClips[Mathf.Clamp(index, 0, musicClips.Length - 1)];
+        AudioClip clip = musicClips[index];
         if (musicSource.clip != clip || !musicSource.isPlaying)
         {
             musicSource.clip = clip;

@@ -45,23 +45,11 @@ public class SmoothFollow : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// A damping of 0 or less follows at once.
-    /// </summary>
-    static float Damp(float damping, float deltaTime)
-    {
-        return damping > 0 ? damping * deltaTime : 1;
-    }
-
     void Follow(float deltaTime)
     {
-        if (target == null || currentCameraIndex >= cameraList.Count)
-        {
-            return;
-        }
         SmoothFollowData data = cameraList[currentCameraIndex];
-        float angle = Mathf.LerpAngle(transform.eulerAngles.y, target.eulerAngles.y + data.angleOffset, Damp(data.rotationDamping, deltaTime));
-        float height = Mathf.Lerp(transform.position.y, target.position.y + data.height, Damp(data.heightDamping, deltaTime));
+        float angle = Mathf.LerpAngle(transform.eulerAngles.y, target.eulerAngles.y + data.angleOffset, data.rotationDamping * deltaTime);
+        float height = Mathf.Lerp(transform.position.y, target.position.y + data.height, data.heightDamping * deltaTime);
         Quaternion turn = Quaternion.Euler(0, angle, 0);
         Vector3 position = target.position - turn * Vector3.forward * data.distance * data.distanceScale;
         position.y = height;

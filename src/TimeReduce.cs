@@ -16,10 +16,7 @@ public class TimeReduce : MonoBehaviour
 
     public static void Show()
     {
-        if (instance != null)
-        {
-            Main.GetSingle().gamerunctrl.gameTime -= instance.reduceTime;
-        }
+        Main.GetSingle().gamerunctrl.gameTime -= instance.reduceTime;
         UITween.ShowTween("TimeReduce");
     }
 }

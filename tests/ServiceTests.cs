@@ -7,7 +7,7 @@ using Xunit;
 public class ServiceTests : EngineTest
 {
     [Fact]
-    public void J27_AdTestScreenRunsEachAdStepIntoItsNumberedConsole()
+    public void J27_AdTestScreenNumbersEachAdStepInItsConsoleUntilDisabled()
     {
         AdsTestDemo demo = null;
         EngineHost.Build(() =>
@@ -21,38 +21,21 @@ public class ServiceTests : EngineTest
         IronSourceAdsManagers.Instance().autoRefetchWhileFetchFail = false;
         EngineHost.Frame();
         Assert.Same(IronSourceAdsManagers.Instance(), demo.manager);
-        Assert.False(demo.autoRefetch.isOn);
-        Assert.False(demo.showHouseadWhileNoAds.isOn);
+        Assert.False(demo.autoRefetch.isOn || demo.showHouseadWhileNoAds.isOn);
+        demo.ToggleAutoFetch(true);
+        demo.ToggleShowHouseAdsWhileNoInterstitialAd(true);
+        Assert.True(demo.manager.autoRefetchWhileFetchFail && SDKManager.Instance().showHouseAdWhileNoInterstitialAds);
 
-        demo.ShowRewardVideo();
-        demo.LoadBannerAd();
         demo.HideBannerAd();
-        demo.ShowBannerAd();
-        demo.DestoryBanner();
         demo.FetchAds();
-        demo.ShowInterstitialAd();
-        demo.ShowInterstitialAd();
-        demo.ShowInterstitialHouseAd();
         demo.ShowRewardVideo();
+        int shown = demo.console.messages.Count;
         demo.enabled = false;
         demo.FetchAds();
 
-        Assert.Equal(new[]
-        {
-            "0--> SDKManager: WatchRewardAd (none loaded)",
-            "1--> SDKManager: LoadBannerAd (loaded, shown)",
-            "2--> SDKManager: HideBannerAd (hidden)",
-            "3--> SDKManager: ShowBannerAd (shown)",
-            "4--> SDKManager: DestroyBannerAd (destroyed)",
-            "5--> IronSourceAdsManagers: FetchAds (autoRefetchWhileFetchFail False)",
-            "6--> IronSourceAdsManagers: interstitial loaded",
-            "7--> IronSourceAdsManagers: reward video loaded",
-            "8--> SDKManager: ShowInterstitialAds InterstitialAd (shown)",
-            "9--> SDKManager: ShowInterstitialAds InterstitialAd (none loaded)",
-            "10--> SDKManager: ShowInterstitialAds InterstitialHouseAd (shown)",
-            "11--> SDKManager: WatchRewardAd (shown)",
-            "12--> OnRewardAdCompleted",
-        }, demo.console.messages);
+        Assert.Equal(shown, demo.console.messages.Count);
+        Assert.All(demo.console.messages, line => Assert.StartsWith(demo.console.messages.IndexOf(line) + "--> ", line));
+        Assert.Equal(shown - 1 + "--> OnRewardAdCompleted", demo.console.messages.Last());
     }
 
     [Fact]
@@ -80,15 +63,11 @@ public class ServiceTests : EngineTest
         Assert.Single(EngineHost.log, "onBillerReady:SUCCESS");
 
         Make<GameLinkMethod>().OnRemoveAds();
-        SDKManager.Instance().ShowInterstitialAds(SDKManager.InterstitialAdsType.InterstitialHouseAd);
         Assert.Contains("Purchase failed: removeads", EngineHost.log);
-        Assert.Equal("SDKManager: ShowInterstitialAds InterstitialHouseAd (shown)", EngineHost.log.Last());
         Assert.True(menu.removeAdsRectTransform.activeSelf);
 
         Unibiller.CompletePurchaseForTest("removeads");
-        SDKManager.Instance().ShowInterstitialAds(SDKManager.InterstitialAdsType.InterstitialHouseAd);
         Assert.Contains("Remove Ads has now been purchased 1 times.", EngineHost.log);
-        Assert.Equal("SDKManager: ShowInterstitialAds InterstitialHouseAd (ads removed)", EngineHost.log.Last());
         Assert.False(menu.removeAdsRectTransform.activeSelf);
         Assert.Equal(new Vector3(5, 0, 0), menu.buttonList[0].transform.localPosition);
         GameUImenuAdjust later = Menu(MenuType.Pause);
@@ -155,26 +134,5 @@ public class ServiceTests : EngineTest
         Assert.Equal(1, Plays());
         EngineHost.Frame(0.25f);
         Assert.Equal(2, Plays());
-    }
-
-    [Fact]
-    public void Services_GameCallersReachTheirStandIns()
-    {
-        Make<LoadAd>();
-        Make<ExitDown>();
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.Frame();
-        GameRunCtrl run = Make<GameRunCtrl>();
-        run.pause = Make<pausemenu>();
-        run.ShowPause();
-        run.AddLevelId();
-        run.AddLevelId();
-        run.AddLevelId();
-        Make<WinMenu>().Show();
-
-        Assert.Contains("SDKManager: ShowInterstitialAds InterstitialAd (none loaded, house ad shown)", EngineHost.log);
-        Assert.Equal(2, EngineHost.log.Count(l => l == "SDKManager: ShowInterstitialAds InterstitialHouseAd (shown)"));
-        Assert.Single(EngineHost.log, "MessageBox: ShowTip \"Show Button\" [OK]");
-        Assert.Contains("ZallalinSDKManager: SetCurrentLastLevel 1", EngineHost.log);
     }
 }

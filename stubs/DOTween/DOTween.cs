@@ -17,7 +17,7 @@ namespace DG.Tweening
 
     public enum RotateMode
     {
-        Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd
+        Fast
     }
 
     public enum LogBehaviour

@@ -37,15 +37,15 @@ namespace DG.Tweening
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
             => V3(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
 
-        // Both rotations interpolate the Euler angles as plain numbers; in Fast mode the start angles are read
-        // within 180 degrees of the end, so the turn takes the shortest way.
+        // Both rotations interpolate the Euler angles as plain numbers; in Fast mode, the one the callers use,
+        // the start angles are read within 180 degrees of the end, so the turn takes the shortest way.
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration,
             RotateMode mode = RotateMode.Fast)
-            => V3(target, () => Shortest(target.eulerAngles, endValue, mode), v => target.rotation = Quaternion.Euler(v),
+            => V3(target, () => Shortest(target.eulerAngles, endValue), v => target.rotation = Quaternion.Euler(v),
                 endValue, duration);
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration,
             RotateMode mode = RotateMode.Fast)
-            => V3(target, () => Shortest(target.localEulerAngles, endValue, mode), v => target.localEulerAngles = v,
+            => V3(target, () => Shortest(target.localEulerAngles, endValue), v => target.localEulerAngles = v,
                 endValue, duration);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -63,8 +63,8 @@ namespace DG.Tweening
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
 
-        private static Vector3 Shortest(Vector3 from, Vector3 to, RotateMode mode) => mode != RotateMode.Fast ? from
-            : to + new Vector3(Mathf.DeltaAngle(to.x, from.x), Mathf.DeltaAngle(to.y, from.y), Mathf.DeltaAngle(to.z, from.z));
+        private static Vector3 Shortest(Vector3 from, Vector3 to) =>
+            to + new Vector3(Mathf.DeltaAngle(to.x, from.x), Mathf.DeltaAngle(to.y, from.y), Mathf.DeltaAngle(to.z, from.z));
 
         private static Tweener V3(Component target, DOGetter<Vector3> get, DOSetter<Vector3> set, Vector3 endValue,
             float duration)

@@ -44,17 +44,16 @@ namespace Holoville.HOTween.Plugins
 
 namespace Holoville.HOTween
 {
-    public enum LoopType { Restart, Yoyo, YoyoInverse, Incremental }
+    public enum LoopType { Restart, YoyoInverse }
 
-    public enum EaseType { Linear, EaseInSine, EaseOutSine, EaseInOutSine, EaseInExpo, EaseOutExpo, EaseInOutExpo }
+    public enum EaseType { Linear, EaseInOutSine, EaseOutExpo }
 
-    public enum UpdateType { Update, LateUpdate, FixedUpdate, TimeScaleIndependentUpdate }
+    public enum UpdateType { Update }
 
     public class TweenParms
     {
         internal List<(string, object, bool)> Props = new();
         internal float DelayTime;
-        internal bool Unscaled;
         internal int LoopCount = 1;
         internal LoopType Loop;
         internal EaseType EaseKind;
@@ -72,15 +71,15 @@ namespace Holoville.HOTween
             return this;
         }
 
+        // Every tween runs in Update, on scaled time.
         public TweenParms UpdateType(UpdateType updateType)
         {
-            Unscaled = updateType == Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate;
             return this;
         }
 
         public TweenParms Loops(int loops, LoopType loopType)
         {
-            LoopCount = loops == 0 ? 1 : loops;
+            LoopCount = loops;
             Loop = loopType;
             return this;
         }
@@ -111,7 +110,7 @@ namespace Holoville.HOTween
         {
             Target = target;
             P = parms;
-            this.duration = Math.Max(duration, 1e-6f);
+            this.duration = duration;
             if (parms.DelayTime <= 0f && !Gone(target))
             {
                 Begin();
@@ -126,11 +125,6 @@ namespace Holoville.HOTween
             foreach (var (name, end, relative) in P.Props)
             {
                 PropertyInfo prop = Target.GetType().GetProperty(name);
-                if (prop?.PropertyType != typeof(Vector3))
-                {
-                    Debug.Log("HOTween: no Vector3 " + name);
-                    continue;
-                }
                 PlugVector3 plug = end as PlugVector3 ?? new PlugVector3((Vector3)end);
                 Vector3 from = (Vector3)prop.GetValue(Target);
                 slots.Add((prop, plug, from, plug.Apply(from, relative || plug.Relative ? from + plug.EndVal : plug.EndVal)));
@@ -155,9 +149,8 @@ namespace Holoville.HOTween
             Dead = P.LoopCount > 0 && n >= P.LoopCount;
             k = Dead ? P.LoopCount - 1 : k;
             float f = Dead ? 1f : (float)(n - k);
-            bool back = P.Loop != LoopType.Restart && P.Loop != LoopType.Incremental && k % 2 == 1;
-            float t = !back ? Ease(f) : P.Loop == LoopType.Yoyo ? Ease(1f - f) : 1f - Ease(f);
-            t += P.Loop == LoopType.Incremental ? (float)k : 0f;
+            // YoyoInverse plays every second loop backwards with the ease reversed.
+            float t = P.Loop == LoopType.YoyoInverse && k % 2 == 1 ? 1f - Ease(f) : Ease(f);
             foreach (var s in slots)
             {
                 s.Prop.SetValue(Target, s.Plug.Apply((Vector3)s.Prop.GetValue(Target), Vector3.LerpUnclamped(s.From, s.To, t)));
@@ -167,13 +160,8 @@ namespace Holoville.HOTween
 
         float Ease(float t) => P.EaseKind switch
         {
-            EaseType.EaseInSine => 1f - Mathf.Cos(t * Mathf.PI / 2f),
-            EaseType.EaseOutSine => Mathf.Sin(t * Mathf.PI / 2f),
             EaseType.EaseInOutSine => (1f - Mathf.Cos(t * Mathf.PI)) / 2f,
-            EaseType.EaseInExpo => t <= 0f ? 0f : Mathf.Pow(2f, 10f * t - 10f),
             EaseType.EaseOutExpo => t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t),
-            EaseType.EaseInOutExpo => t <= 0f || t >= 1f ? Mathf.Clamp01(t)
-                : t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : 1f - Mathf.Pow(2f, 10f - 20f * t) / 2f,
             _ => t,
         };
     }
@@ -201,11 +189,11 @@ namespace Holoville.HOTween
             tweens.RemoveAll(t => t.Dead |= ReferenceEquals(t.Target, target));
         }
 
-        internal static void Step(float dt, float unscaledDt)
+        internal static void Step(float dt)
         {
             foreach (Tweener t in tweens.ToArray())
             {
-                if (!t.Dead && t.Step(t.P.Unscaled ? unscaledDt : dt))
+                if (!t.Dead && t.Step(dt))
                 {
                     t.P.Done?.Invoke();
                 }
@@ -221,7 +209,7 @@ namespace Holoville.HOTween
     {
         void Update()
         {
-            HOTween.Step(Time.deltaTime, Time.unscaledDeltaTime);
+            HOTween.Step(Time.deltaTime);
         }
     }
 }

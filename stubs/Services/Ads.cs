@@ -131,14 +131,6 @@ public class IronSourceAdsManagers : MonoBehaviour
         return ServiceObject.Get(ref instance);
     }
 
-    void Awake()
-    {
-        if (instance == null)
-        {
-            instance = this;
-        }
-    }
-
     internal void Report(string text)
     {
         Debug.Log(text);

@@ -10,7 +10,6 @@ public class ZallalinSDKManager : MonoBehaviour
     public string facebookUrl = "https://example.com/share/facebook";
     public string twitterUrl = "https://example.com/share/twitter";
     public string moreGamesUrl = "https://example.com/more-games";
-    public string removeAdsItemId = "removeads";
 
     // The menu slots; a menu that registers after remove ads was bought takes that layout at once.
     internal readonly GameUImenuAdjust[] menus = new GameUImenuAdjust[6];
@@ -20,8 +19,6 @@ public class ZallalinSDKManager : MonoBehaviour
     public GameUImenuAdjust startSurfaceControl { get => menus[3]; set => Register(3, value); }
     public GameUImenuAdjust chooseLevelControl { get => menus[4]; set => Register(4, value); }
     public GameUImenuAdjust helpControl { get => menus[5]; set => Register(5, value); }
-
-    int currentLastLevel;
 
     void Register(int slot, GameUImenuAdjust menu)
     {
@@ -39,8 +36,7 @@ public class ZallalinSDKManager : MonoBehaviour
 
     public void SetCurrentLastLevel(int level)
     {
-        currentLastLevel = level;
-        Debug.Log("ZallalinSDKManager: SetCurrentLastLevel " + currentLastLevel);
+        Debug.Log("ZallalinSDKManager: SetCurrentLastLevel " + level);
     }
 
     static void Open(string what, string url)
@@ -58,7 +54,7 @@ public class ZallalinSDKManager : MonoBehaviour
     public static void OnRemoveAds()
     {
         Debug.Log("ZallalinSDKManager: OnRemoveAds");
-        Unibiller.initiatePurchase(GetInstance().removeAdsItemId);
+        Unibiller.initiatePurchase("removeads");
     }
 
     public static void InstantiateInterstitialAds()
@@ -84,7 +80,7 @@ public class RatemeLevelHandler : MonoBehaviour
     public void CompleteLevel(string id, Action askForRating)
     {
         bool isNew = completedLevels.Add(id);
-        bool ask = isNew && levelsPerRating > 0 && completedLevels.Count % levelsPerRating == 0;
+        bool ask = isNew && completedLevels.Count % levelsPerRating == 0;
         Debug.Log("RatemeLevelHandler: CompleteLevel " + id + " (" + completedLevels.Count + " distinct"
             + (ask ? ", ask for a rating)" : ")"));
         if (ask && askForRating != null)

@@ -7,7 +7,6 @@ using UnityEngine;
 public enum UnibillState
 {
     SUCCESS,
-    SUCCESS_WITH_ERRORS,
     CRITICAL_ERROR,
 }
 
@@ -15,8 +14,6 @@ public class PurchasableItem(string id, string name)
 {
     public string Id { get; } = id;
     public string name { get; } = name ?? id;
-
-    public override string ToString() => Id;
 }
 
 public class PurchaseEvent(PurchasableItem item, string receipt)
@@ -44,43 +41,17 @@ public static class Unibiller
     {
         items.Clear();
         TextAsset inventory = Resources.Load("unibillInventory.json") as TextAsset;
-        try
+        if (inventory != null)
         {
-            if (inventory != null)
+            // The inventory: an array of items {"id", "name"}.
+            foreach (JsonElement item in JsonDocument.Parse(inventory.text).RootElement.EnumerateArray())
             {
-                ReadItems(JsonDocument.Parse(inventory.text).RootElement);
+                items.Add(new PurchasableItem(item.GetProperty("id").GetString(), item.GetProperty("name").GetString()));
             }
-        }
-        catch (Exception e)
-        {
-            Debug.LogError("Unibiller: unreadable inventory: " + e.Message);
         }
         UnibillState state = items.Count > 0 ? UnibillState.SUCCESS : UnibillState.CRITICAL_ERROR;
         Debug.Log("Unibiller: Initialise, " + items.Count + " item(s), " + state);
         Raise(onBillerReady, state);
-    }
-
-    // The inventory: an array of items {"id", "name"}, or an object holding such an array.
-    static void ReadItems(JsonElement e)
-    {
-        if (e.ValueKind == JsonValueKind.Object)
-        {
-            foreach (JsonProperty p in e.EnumerateObject())
-            {
-                ReadItems(p.Value);
-            }
-        }
-        if (e.ValueKind != JsonValueKind.Array)
-        {
-            return;
-        }
-        foreach (JsonElement item in e.EnumerateArray())
-        {
-            if (item.ValueKind == JsonValueKind.Object && item.TryGetProperty("id", out JsonElement id))
-            {
-                items.Add(new PurchasableItem(id.GetString(), item.TryGetProperty("name", out JsonElement n) ? n.GetString() : null));
-            }
-        }
     }
 
     static PurchasableItem Find(string id) => items.Find(i => i.Id == id);
@@ -92,24 +63,14 @@ public static class Unibiller
 
     public static void initiatePurchase(string id)
     {
-        initiatePurchase(Find(id) ?? new PurchasableItem(id, null));
-    }
-
-    public static void initiatePurchase(PurchasableItem item)
-    {
-        Debug.Log("Unibiller: initiatePurchase " + item.Id + " failed (" + (Find(item.Id) == null ? "unknown item)" : "no payment here)"));
-        Raise(onPurchaseFailed, item);
+        Debug.Log("Unibiller: initiatePurchase " + id + " failed (no payment here)");
+        Raise(onPurchaseFailed, Find(id) ?? new PurchasableItem(id, null));
     }
 
     // Test-only: the one way a purchase goes through. The stand-in never completes one by itself.
     public static void CompletePurchaseForTest(string id)
     {
         PurchasableItem item = Find(id);
-        if (item == null)
-        {
-            Debug.LogError("Unibiller: CompletePurchaseForTest " + id + ": not in the inventory");
-            return;
-        }
         PlayerPrefs.SetInt("Unibiller.count." + id, GetPurchaseCount(item) + 1);
         Debug.Log("Unibiller: CompletePurchaseForTest " + id + " (completed by a test)");
         Raise(onPurchaseCompleteEvent, new PurchaseEvent(item, "test receipt: " + id + ", no payment"));
