@@ -14,8 +14,8 @@ public class AdsTestDemo : SDKComponent {
 
 	public Toggle showHouseadWhileNoAds;
 
-	// Use this for initialization
-	void Start() {
+	// Runs on each enable, so the log reaches the console again after OnDisable.
+	void OnEnable() {
 		if (manager == null)
 		{
 			// Falls back to the shared instance when nothing is assigned in the inspector.
@@ -32,8 +32,6 @@ public class AdsTestDemo : SDKComponent {
 			showHouseadWhileNoAds.isOn = SDKManager.Instance().showHouseAdWhileNoInterstitialAds;
 		}
 
-		// Subscribed in Start but removed in OnDisable, so after re-enabling the object the log no
-		// longer reaches the console.
 		manager.additionLogInfo += Append;
 	}
 

@@ -8,12 +8,12 @@ public class ArrowControl : MonoBehaviour {
     private bool moveMaterial = false;
     private Vector2 saveOffset = Vector2.zero;
     /// <summary>
-    /// Static, so it is shared by all instances. Only the first instance per material animates it,
-    /// so several arrows sharing one material do not scroll it at multiplied speed.
+    /// Static, so it is shared by all instances. Only the first enabled instance per material
+    /// animates it, so several arrows sharing one material do not scroll it at multiplied speed.
     /// </summary>
     public static List<Material> arrowMaterialList = new List<Material>();
 
-    void Awake()
+    void OnEnable()
     {
         if (!arrowMaterialList.Contains(arrow))
         {
@@ -51,6 +51,7 @@ public class ArrowControl : MonoBehaviour {
             // Restores the original offset, because changes to a shared material asset persist
             // beyond this object.
             arrow.mainTextureOffset = saveOffset;
+            moveMaterial = false;
         }
     }
 }

@@ -29,6 +29,9 @@ public class BoatAnimatorControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+        // A collider destroyed or switched off inside the trigger sends no exit, so it is dropped
+        // here.
+        triggerInList.RemoveAll(c => c == null || !c.enabled || !c.gameObject.activeInHierarchy);
         //检查当前碰撞体
         if (triggerInList.Count != 0)
         {

@@ -99,6 +99,12 @@ public static class ExtensionMethod
     public static string GetTimeTypeString(float secondValue, int numLength = 2, string splitStr = ":", int darkLeng = 0, bool longType = false)
     {
         string tempString = string.Empty;
+        // Rounded to the shown decimals first, so a fraction that rounds up carries into the
+        // whole seconds instead of showing as ".00".
+        if (darkLeng > 0)
+        {
+            secondValue = (float)Math.Round(secondValue, darkLeng);
+        }
         // Only whole seconds go into the fields below; the fraction is appended separately.
         int tempInt = Mathf.FloorToInt(secondValue);
 

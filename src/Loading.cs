@@ -207,13 +207,13 @@ public class Loading : MonoBehaviour {
     /// snapped down to rotationStepUnit steps, so 100° with a 45° step shows as 90°.
     /// </summary>
     void FreshSlot() {
+        targetFillSlotLocalRotation = tempFillSlotLocalRotation;
+        tempFillSlotLocalRotation.z += fillSlotXLocalPositionMoveSpeed * Time.unscaledDeltaTime;
+        tempFillSlotLocalRotation.z = Mathf.Repeat(tempFillSlotLocalRotation.z, 360f);
+
+        targetFillSlotLocalRotation.z = ((int)(targetFillSlotLocalRotation.z / rotationStepUnit)) * rotationStepUnit;
         for (int i = 0; i < fillSlot.Length; i++) {
             if (fillSlot[i] != null) {
-                targetFillSlotLocalRotation = tempFillSlotLocalRotation;
-                tempFillSlotLocalRotation.z += fillSlotXLocalPositionMoveSpeed * Time.unscaledDeltaTime;
-                tempFillSlotLocalRotation.z = Mathf.Repeat(tempFillSlotLocalRotation.z, 360f);
-
-                targetFillSlotLocalRotation.z = ((int)(targetFillSlotLocalRotation.z / rotationStepUnit)) * rotationStepUnit;
                 fillSlot[i].localRotation = Quaternion.Euler(targetFillSlotLocalRotation);
             }
         }

@@ -75,8 +75,8 @@ public class PanCtrl : MonoBehaviour
             for (int i = 0; i < Input.touchCount; i++)
             {
                 Touch t = Input.GetTouch(i);
-                // The drag ends when the tracked finger's touch reaches Ended.
-                if (t.phase == TouchPhase.Ended && t.fingerId == fId)
+                // The drag ends when the tracked finger's touch reaches Ended or Canceled.
+                if ((t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) && t.fingerId == fId)
                 {
                     isTouch = false;
                     sprite.color = new Color(1, 1, 1, 0.6f);
@@ -95,11 +95,9 @@ public class PanCtrl : MonoBehaviour
             }
             cPoint = cPoint - panCenter;
             int direction = 0;
-            // The sign comes from comparing the slopes of the two vectors. The size comes from the
-            // unsigned angle between them.
-            float angleC = Mathf.Atan(cPoint.y / cPoint.x);
-            float angleS = Mathf.Atan(sPoint.y / sPoint.x);
-            if (angleC > angleS)
+            // The sign comes from the cross product of the two vectors, positive when the finger
+            // turns anticlockwise. The size comes from the unsigned angle between them.
+            if (sPoint.x * cPoint.y - sPoint.y * cPoint.x > 0)
             {
                 direction = 1;
 

@@ -256,8 +256,11 @@ public class ScrollbarAdjust : MonoBehaviour,IPointerDownHandler,IPointerUpHandl
     public float OffsetValue(float offset, float length)
     {
         float re = 0;
-        // Inverse of OffsetPercent. When size is 1 the divisor is 0 and the result is infinite or
-        // NaN.
+        // Inverse of OffsetPercent. When size is 1 the handle has no travel, so the value stays.
+        if (scrollbar.size >= 1)
+        {
+            return scrollbar.value;
+        }
         re = (offset / length) / (1 - scrollbar.size) + 0.5f;
         return re;
     }

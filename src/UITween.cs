@@ -84,7 +84,8 @@ public class UITween : MonoBehaviour
     //auto play first
     private void Start()
     {
-        if (autoPlay)
+        // With autoPlayThisID too, ShowTween below already shows this one.
+        if (autoPlay && !autoPlayThisID)
         {
             Show();
         }
@@ -126,6 +127,8 @@ public class UITween : MonoBehaviour
         switch (tweenType)
         {
             case UITweenType.uiPosition:
+                // A running show or hide tween is stopped first, so only the new one moves it.
+                transform.DOKill();
                 if (isTransfromPosition == false)
                 {
                     if (isRelated == false)
@@ -160,6 +163,7 @@ public class UITween : MonoBehaviour
 
                 break;
             case UITweenType.uiRotate:
+                transform.DOKill();
                 if (isRelated == false)
                 {
                     transform.localEulerAngles = showStartAngle;
@@ -171,6 +175,7 @@ public class UITween : MonoBehaviour
                 isTweening = true;
                 break;
             case UITweenType.uiScale:
+                transform.DOKill();
                 if (isRelated == false)
                 {
                     transform.localScale = showStartScale;
@@ -183,6 +188,7 @@ public class UITween : MonoBehaviour
                 break;
             // This case always uses the RectTransform size, whatever isTransfromPosition says.
             case UITweenType.uiRectTransfrom: //只支持UI运动，如果是Transfrom移动这个执行不会正确
+                DOTween.Kill(GetRectTrandform(), false);
                 if (isRelated == false)
                 {
                     GetRectTrandform().sizeDelta = showStartSize;
@@ -194,6 +200,7 @@ public class UITween : MonoBehaviour
                 isTweening = true;
                 break;
             case UITweenType.uiColor:
+                DOTween.Kill(GetImage(), false);
                 if (isRelated == false)
                 {
                     GetImage().color = showStartColor;

@@ -10,6 +10,8 @@ public class ServiceTests : EngineTest
     public void J27_AdTestScreenNumbersEachAdStepInItsConsoleUntilDisabled()
     {
         AdsTestDemo demo = null;
+        SDKManager.Instance().showHouseAdWhileNoInterstitialAds = false;
+        IronSourceAdsManagers.Instance().autoRefetchWhileFetchFail = false;
         EngineHost.Build(() =>
         {
             demo = new GameObject("AdsTest").AddComponent<AdsTestDemo>();
@@ -17,8 +19,6 @@ public class ServiceTests : EngineTest
             demo.autoRefetch = demo.gameObject.AddComponent<Toggle>();
             demo.showHouseadWhileNoAds = new GameObject("HouseAd").AddComponent<Toggle>();
         });
-        SDKManager.Instance().showHouseAdWhileNoInterstitialAds = false;
-        IronSourceAdsManagers.Instance().autoRefetchWhileFetchFail = false;
         EngineHost.Frame();
         Assert.Same(IronSourceAdsManagers.Instance(), demo.manager);
         Assert.False(demo.autoRefetch.isOn || demo.showHouseadWhileNoAds.isOn);

@@ -109,6 +109,11 @@ public class WidgetTests : EngineTest
         Frames(29);
         Equal(35, wheel.angle, 2);
         Equal(0.6f, wheel.sprite.color.a);
+        // Across the vertical above the centre the wheel still turns the finger's way.
+        Finger(80, TouchPhase.Began);
+        Finger(100, TouchPhase.Moved);
+        Equal(55, wheel.angle, 2);
+        Finger(100, TouchPhase.Ended);
 
         Equal(Color.clear, power.bgSprite.color);
         power.OnDown();
@@ -163,6 +168,11 @@ public class WidgetTests : EngineTest
         Frame();
         Equal(1, adjust.scrollbar.value, 4);
         Equal(160, clone.anchoredPosition.x, 3);
+        // Content that fits the view has a full size handle with no travel: the value stays.
+        adjust.scrollbar.size = 1;
+        adjust.OnPointerDown(Pointer(720, 130));
+        Frame();
+        Equal(1, adjust.scrollbar.value, 4);
     }
 
     [Fact]
@@ -220,6 +230,7 @@ public class WidgetTests : EngineTest
         Near(new Vector3(270, 0, 5), RepeatVectorBy360(new Vector3(-90, 360, 725)));
         Equal("62:05", GetTimeTypeString(3725.4f));
         Equal("01:02:05.40", GetTimeTypeString(3725.4f, 2, ":", 2, true));
+        Equal("01:00.00", GetTimeTypeString(59.999f, 2, ":", 2));
         Equal("Assets/.../Controllers/Water", GetShortProjectPath("Assets/Scripts/Gameplay/Boats/Controllers/Water/File.cs"));
         Equal("Assets/A/B/C/D/file.cs", GetShortProjectPath("Assets/A/B/C/D/file.cs"));
         Equal(10, MoveTowards(9.7f, 10, 0.5f));
