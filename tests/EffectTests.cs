@@ -27,7 +27,7 @@ public class EffectTests : EngineTest
     }
 
     [Fact]
-    public void J21_WindFollowsTheBoatsSpeed()
+    public void WindFollowsTheBoatsSpeed()
     {
         var (lines, run, boat, trails, wind) = Scene(() =>
         {
@@ -90,7 +90,7 @@ public class EffectTests : EngineTest
     }
 
     [Fact]
-    public void J22_BoatDressingMovesWithTheBoat()
+    public void BoatDressingMovesWithTheBoat()
     {
         var shared = new Material();
         shared.mainTextureOffset = new Vector2(0, 0.1f);
@@ -149,7 +149,7 @@ public class EffectTests : EngineTest
     }
 
     [Fact]
-    public void J23_SmallPiecesDoTheirPart()
+    public void SmallPiecesDoTheirPart()
     {
         var sprites = new[] { "7 seven", "1 other", "1 one" }.Select(n => new Sprite { name = n }).ToList();
         var (black, hidden, des, change, font, ship) = Scene(() =>
@@ -195,7 +195,7 @@ public class EffectTests : EngineTest
     }
 
     [Fact]
-    public void J24_EditorToolsFindSpritesAndSetHeights()
+    public void EditorToolsFindSpritesAndSetHeights()
     {
         var star = new Sprite { name = "star" };
         var (search, images, tool, marks, fixedHeight, renderers) = Scene(() =>

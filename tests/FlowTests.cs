@@ -51,7 +51,7 @@ public class FlowTests : EngineTest
     }
 
     [Fact]
-    public void J1_BootReachesTheCoverAndKeepsSceneLoad()
+    public void BootReachesTheCoverAndKeepsSceneLoad()
     {
         OnScene("Boot", () => new GameObject("SceneLoad").AddComponent<SceneLoad>());
         Open("Boot");
@@ -67,7 +67,7 @@ public class FlowTests : EngineTest
     }
 
     [Fact]
-    public void J2_CoverButtonsLoadLevelSelectAndHelp()
+    public void CoverButtonsLoadLevelSelectAndHelp()
     {
         OnScene("gamecover", () => new GameObject("Cover").AddComponent<GameCover>());
         Open("gamecover");
@@ -82,7 +82,7 @@ public class FlowTests : EngineTest
     }
 
     [Fact]
-    public void J3_LevelTilesShowDigitsStarsAndLocks()
+    public void LevelTilesShowDigitsStarsAndLocks()
     {
         var digits = Enumerable.Range(0, 10).Select(i => new Sprite { name = i.ToString() }).ToList();
         Sprite light = new Sprite(), dark = new Sprite();
@@ -114,7 +114,7 @@ public class FlowTests : EngineTest
     }
 
     [Fact]
-    public void J4_LevelSelectLoadsOnlyOpenLevels()
+    public void LevelSelectLoadsOnlyOpenLevels()
     {
         var digits = Enumerable.Range(0, 10).Select(i => new Sprite()).ToList();
         PlayerPrefs.SetInt("Level1", 1);
@@ -148,7 +148,7 @@ public class FlowTests : EngineTest
     }
 
     [Fact]
-    public void J5_LoadingOverlayWaitsLoadsAndGoes()
+    public void LoadingOverlayWaitsLoadsAndGoes()
     {
         Time.timeScale = 0;
         Loading.LoadScene("Plain", LoadingType.Normal);
@@ -185,7 +185,7 @@ public class FlowTests : EngineTest
     }
 
     [Fact]
-    public void J6_SettingAppliesSavedOffAndTogglesItsPanel()
+    public void SettingAppliesSavedOffAndTogglesItsPanel()
     {
         PlayerPrefs.SetString("isSoundOn", "False");
         Setting setting = null;
@@ -226,7 +226,7 @@ public class FlowTests : EngineTest
     }
 
     [Fact]
-    public void J7_BackKeyPausesAndExitDialogOpensOnce()
+    public void BackKeyPausesAndExitDialogOpensOnce()
     {
         OnScene("Menu", () => new GameObject("Back").AddComponent<BackPressedControl>().url = "https://example.com/more");
         OnScene("Menu", () => new GameObject("ExitDown").AddComponent<ExitDown>());

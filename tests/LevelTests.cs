@@ -96,7 +96,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J8_TheCountdownRunsOutIntoTheLoseMenu()
+    public void TheCountdownRunsOutIntoTheLoseMenu()
     {
         Main.GetSingle().isSoundOn = false;
         GameRunCtrl run = PlayLevel(2);
@@ -119,7 +119,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J8_AWinShowsTheWinMenuAfterWinKeepTime()
+    public void AWinShowsTheWinMenuAfterWinKeepTime()
     {
         GameRunCtrl run = PlayLevel(2);
         run.OnForwardDown();
@@ -135,7 +135,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J9_KeysDriveOnAPcAndTheOnScreenButtonsOnAPhone()
+    public void KeysDriveOnAPcAndTheOnScreenButtonsOnAPhone()
     {
         GameRunCtrl run = PlayLevel(1);
         DW_BoatController boat = run.ship;
@@ -182,7 +182,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J10_ForwardOnWaterRaisesSpeedToTheCapAlongTheBoatsForward()
+    public void ForwardOnWaterRaisesSpeedToTheCapAlongTheBoatsForward()
     {
         GameRunCtrl run = PlayLevel(1);
         DW_BoatController boat = run.ship;
@@ -196,7 +196,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J10_BrakeDecaysSpeedTwiceAsFastAsCoastingAndReverseIsCappedAtHalf()
+    public void BrakeDecaysSpeedTwiceAsFastAsCoastingAndReverseIsCappedAtHalf()
     {
         GameRunCtrl run = PlayLevel(1);
         DW_BoatController boat = run.ship;
@@ -213,7 +213,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J10_SinkingBelowTheLimitOrHittingGroundLoses()
+    public void SinkingBelowTheLimitOrHittingGroundLoses()
     {
         GameRunCtrl run = PlayLevel(1);
         run.ship.transform.position = new Vector3(0, -3.5f, 0);
@@ -228,7 +228,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J10_AHitSlowsTheBoatAndCostsTimeOnceWhileTheTimeReduceTweenRuns()
+    public void AHitSlowsTheBoatAndCostsTimeOnceWhileTheTimeReduceTweenRuns()
     {
         GameRunCtrl run = PlayLevel(1);
         DW_BoatController boat = run.ship;
@@ -253,7 +253,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J11_StayingInTheZoneForKeeptimeWinsEvenTurnedAround()
+    public void StayingInTheZoneForKeeptimeWinsEvenTurnedAround()
     {
         GameRunCtrl run = PlayLevel(1);
         ParkZone zone = ParkZone.GetInstance();
@@ -277,7 +277,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J11_LookParkTurnsItsPointerToTheZoneAndStaysLevel()
+    public void LookParkTurnsItsPointerToTheZoneAndStaysLevel()
     {
         PlayLevel(1);
         LookPark look = Object.FindObjectOfType<LookPark>();
@@ -289,7 +289,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J12_WinMenuSavesTwoStarsShowsThemInTurnAndReportsTheLevel()
+    public void WinMenuSavesTwoStarsShowsThemInTurnAndReportsTheLevel()
     {
         GameRunCtrl run = PlayLevel(2);
         run.iswin = run.isWinning = true;
@@ -319,7 +319,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J13_PauseStopsTimeAndTheCountdownUntilHiddenButNotAfterAWin()
+    public void PauseStopsTimeAndTheCountdownUntilHiddenButNotAfterAWin()
     {
         GameRunCtrl run = PlayLevel(1);
         run.ShowPause();
@@ -339,7 +339,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J14_NextLevelLoadsTheNextLevelAndTheLastGoesToLevelSelect()
+    public void NextLevelLoadsTheNextLevelAndTheLastGoesToLevelSelect()
     {
         GameRunCtrl run = PlayLevel(3);
         var loaded = new List<string>();
@@ -358,7 +358,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J16_ChangeViewCyclesTheCamerasThatFollowTheBoat()
+    public void ChangeViewCyclesTheCamerasThatFollowTheBoat()
     {
         GameRunCtrl run = PlayLevel(1);
         Transform boat = run.ship.transform, camera = run.ship.shipCamera.transform;
@@ -374,7 +374,7 @@ public class LevelTests : EngineTest
     }
 
     [Fact]
-    public void J16_WinCameraComesOnAtAWinAndTheBoatCameraIsSetUp()
+    public void WinCameraComesOnAtAWinAndTheBoatCameraIsSetUp()
     {
         GameRunCtrl run = PlayLevel(1);
         Camera win = Object.FindObjectOfType<WinCamera>().GetComponent<Camera>();

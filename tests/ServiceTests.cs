@@ -7,7 +7,7 @@ using Xunit;
 public class ServiceTests : EngineTest
 {
     [Fact]
-    public void J27_AdTestScreenNumbersEachAdStepInItsConsoleUntilDisabled()
+    public void AdTestScreenNumbersEachAdStepInItsConsoleUntilDisabled()
     {
         AdsTestDemo demo = null;
         SDKManager.Instance().showHouseAdWhileNoInterstitialAds = false;
@@ -39,7 +39,7 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
-    public void J28_BillingAnswersUnpaidUntilATestCompletesTheRemoveAdsPurchase()
+    public void BillingAnswersUnpaidUntilATestCompletesTheRemoveAdsPurchase()
     {
         UnibillDemo billing = Make<UnibillDemo>();
         UnibillDemo second = Make<UnibillDemo>();
@@ -76,7 +76,7 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
-    public void J28_WithoutItsInventoryBillingDeactivatesAndNeverStarts()
+    public void WithoutItsInventoryBillingDeactivatesAndNeverStarts()
     {
         // The resource is taken out of the build for this test only.
         string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "unibillInventory.json");
@@ -95,7 +95,7 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
-    public void J29_LinksOpenTheirUrlsAndPromotionPlaysEachIntervalThenShakes()
+    public void LinksOpenTheirUrlsAndPromotionPlaysEachIntervalThenShakes()
     {
         GameLinkMethod links = Make<GameLinkMethod>();
         links.OnShareFaceBook();

@@ -5,7 +5,7 @@ using Xunit;
 public class SettingsTests : EngineTest
 {
     [Fact]
-    public void J15_LevelTimesComeFromTheResource()
+    public void LevelTimesComeFromTheResource()
     {
         LevelTimeManager levels = LevelTimeManager.GetInstance();
 
@@ -16,7 +16,7 @@ public class SettingsTests : EngineTest
     }
 
     [Fact]
-    public void J15_DebugVersionDoublesTheLastTimeOnEveryLevel()
+    public void DebugVersionDoublesTheLastTimeOnEveryLevel()
     {
         LevelTimeManager levels = null;
         EngineHost.Build(() =>
@@ -30,7 +30,7 @@ public class SettingsTests : EngineTest
     }
 
     [Fact]
-    public void J6_MusicOffIsSavedReadBackAndMutesTheMusic()
+    public void MusicOffIsSavedReadBackAndMutesTheMusic()
     {
         SoundButton music = null;
         EngineHost.Build(() =>
@@ -50,7 +50,7 @@ public class SettingsTests : EngineTest
     }
 
     [Fact]
-    public void J6_MainReadsTheLevelFromTheSceneName()
+    public void MainReadsTheLevelFromTheSceneName()
     {
         Application.LoadLevel("Level7");
         EngineHost.Frame();

@@ -33,7 +33,7 @@ public class TweenTests : EngineTest
     }
 
     [Fact]
-    public void J17_ShowTweenByNameMovesEveryActiveTweenOfThatNameAfterItsDelay()
+    public void ShowTweenByNameMovesEveryActiveTweenOfThatNameAfterItsDelay()
     {
         UITween a = Ui("Panel", T.uiScale), b = Ui("Panel", T.uiScale), off = Ui("Panel", T.uiScale);
         UITween other = Ui("Other", T.uiScale);
@@ -158,7 +158,7 @@ public class TweenTests : EngineTest
     }
 
     [Fact]
-    public void J25_BasicsMovesBothCubesByTheOffsetAndBackForever()
+    public void BasicsMovesBothCubesByTheOffsetAndBackForever()
     {
         Basics basics = null;
         EngineHost.Build(() =>
@@ -180,7 +180,7 @@ public class TweenTests : EngineTest
     }
 
     [Fact]
-    public void J25_SequencesMovesTurnsScalesAndSlidesThenEndsWhereItBegan()
+    public void SequencesMovesTurnsScalesAndSlidesThenEndsWhereItBegan()
     {
         Transform cube = Make<Sequences>().target = new GameObject("Cube").transform;
         cube.position = new Vector3(1, 0, 3);
@@ -201,7 +201,7 @@ public class TweenTests : EngineTest
     }
 
     [Fact]
-    public void J23_ItemCtrlSpinsBobsAndShrinksAwayAtTheEnd()
+    public void ItemCtrlSpinsBobsAndShrinksAwayAtTheEnd()
     {
         ItemCtrl item = null;
         EngineHost.Build(() =>

@@ -45,7 +45,7 @@ public class WidgetTests : EngineTest
     }
 
     [Fact]
-    public void J18_MenusLayOutTheirButtonsAndTakeTheirSlots()
+    public void MenusLayOutTheirButtonsAndTakeTheirSlots()
     {
         var menus = Enum.GetValues<MenuType>().Select(Menu).ToArray();
         Frame();
@@ -76,7 +76,7 @@ public class WidgetTests : EngineTest
     }
 
     [Fact]
-    public void J19_WheelTurnsWithAFingerAndThrottleSnapsToZero()
+    public void WheelTurnsWithAFingerAndThrottleSnapsToZero()
     {
         var (wheel, power) = Scene(() =>
         {
@@ -132,7 +132,7 @@ public class WidgetTests : EngineTest
     static PointerEventData Pointer(float x, float y) => new PointerEventData(null) { position = new Vector2(x, y) };
 
     [Fact]
-    public void J20_ScrollbarHandleCloneFollowsAndDrivesTheValue()
+    public void ScrollbarHandleCloneFollowsAndDrivesTheValue()
     {
         ScrollbarAdjust adjust = Scene(() =>
         {
@@ -176,7 +176,7 @@ public class WidgetTests : EngineTest
     }
 
     [Fact]
-    public void J20_ScrollRectAsksOnceForMoreAndTheBarFades()
+    public void ScrollRectAsksOnceForMoreAndTheBarFades()
     {
         var (adjust, bar) = Scene(() =>
         {
@@ -217,7 +217,7 @@ public class WidgetTests : EngineTest
     }
 
     [Fact]
-    public void J26_ExtensionHelpers()
+    public void ExtensionHelpers()
     {
         True(FloatEqule(1, 1.00009f));
         False(FloatEqule(0, 0.0001f));
