@@ -11,11 +11,11 @@ public class GameCover : MonoBehaviour
 
     public void OnStart()
     {
-        Loading.LoadScene("levelselect",LoadingType.Normal);
+        Loading.LoadScene(SceneNameKey.levelselect,LoadingType.Normal);
     }
 
     public void OnHelp()
     {
-        Loading.LoadScene("howtoplay",LoadingType.Normal);
+        Loading.LoadScene(SceneNameKey.howtoplay,LoadingType.Normal);
     }
 }

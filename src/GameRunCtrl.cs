@@ -316,12 +316,12 @@ public class GameRunCtrl : MonoBehaviour
 
     public void LevelSelect()
     {
-        Loading.LoadScene("levelselect", LoadingType.Normal, null, 0.5f, true);
+        Loading.LoadScene(SceneNameKey.levelselect, LoadingType.Normal, null, 0.5f, true);
     }
 
     public void GoMain()
     {
-        Loading.LoadScene("gamecover", LoadingType.Normal, null, 0.5f, true);
+        Loading.LoadScene(SceneNameKey.cover, LoadingType.Normal, null, 0.5f, true);
     }
 
     public void NextLevel(Button nextLevelButton)

@@ -15,8 +15,8 @@ public class Main : MonoBehaviour
     void Awake()
     {
         LoadSetting();
-        if (Application.loadedLevelName.Contains("Level") &&
-            Application.loadedLevelName != "levelselect")
+        if (Application.loadedLevelName.Contains(SceneNameKey.LevelHead) &&
+            Application.loadedLevelName != SceneNameKey.levelselect)
         {
             // In a scene named Level<n>, n comes after the five-character prefix, so "Level7"
             // gives 7. A name that does not parse keeps the current value.

@@ -6,6 +6,6 @@ public class SceneLoad : MonoBehaviour {
     {
         // This bootstrap object persists, then the game goes straight to the cover scene.
         DontDestroyOnLoad(gameObject);
-        Application.LoadLevel("gamecover");
+        Application.LoadLevel(SceneNameKey.cover);
 	}
 }

@@ -5,6 +5,6 @@ public class SplashControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // The cover scene activates by itself once loading finishes.
-        Application.LoadLevelAsync("gamecover");
+        Application.LoadLevelAsync(SceneNameKey.cover);
 	}
 }
