@@ -266,4 +266,4 @@ public class DW_BoatController : MonoBehaviour
         hitSound.loop = false;
         hitSound.Play();
     }
-};
+}

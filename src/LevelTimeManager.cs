@@ -45,7 +45,7 @@ public class LevelTimeManager : MonoBehaviour
         {
             // The prefab is created lazily from Resources/Prefab/LevelTimeManager. Its Awake runs
             // inside Instantiate and assigns the same instance.
-            _instance = ((GameObject)Object.Instantiate(Resources.Load("Prefab/LevelTimeManager"))).GetComponent<LevelTimeManager>(); ;
+            _instance = ((GameObject)Object.Instantiate(Resources.Load("Prefab/LevelTimeManager"))).GetComponent<LevelTimeManager>();
         }
 
         return _instance;

@@ -18,7 +18,7 @@ public class PanCtrl : MonoBehaviour
     public Camera UIcamera;
     private bool isTouch = false;
     private int fId;
-    private int fint = -1;
+    private int touchIndex = -1;
     private Touch nowTouch;
     public Image sprite;
     public RectTransform panRectTransform;
@@ -50,19 +50,18 @@ public class PanCtrl : MonoBehaviour
             {
 
                 Touch t = Input.GetTouch(i);
-                Ray FingerRay = UIcamera.ScreenPointToRay(t.position);
+                Ray fingerRay = UIcamera.ScreenPointToRay(t.position);
                 RaycastHit hit;
 
-                var Raycast = GetComponent<Collider>().Raycast(FingerRay, out hit, 1e+008f);
                 // Only a touch that begins on this collider starts a drag. The first such touch is
                 // taken.
-                if (Raycast == true && t.phase == TouchPhase.Began)
+                if (GetComponent<Collider>().Raycast(fingerRay, out hit, 1e8f) && t.phase == TouchPhase.Began)
                 {
                     isTouch = true;
                     sprite.color = new Color(1, 1, 1, 1f);
                     fId = t.fingerId;
                     nowTouch = t;
-                    fint = i;
+                    touchIndex = i;
                     cPoint.Set(nowTouch.position.x, nowTouch.position.y);
                     cPoint = cPoint - panCenter;
                     sPoint = cPoint;

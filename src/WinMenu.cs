@@ -33,29 +33,29 @@ public class WinMenu : MonoBehaviour
         if (runCtrl.gameTime >= runCtrl.one)
         {
             delay += starIntervalDelay;
-            DOVirtual.DelayedCall(delay, SS1);
+            DOVirtual.DelayedCall(delay, ShowStar1);
             starCount = 1;
         }
         if (runCtrl.gameTime >= runCtrl.two)
         {
             delay += starIntervalDelay;
-            DOVirtual.DelayedCall(delay, SS2);
+            DOVirtual.DelayedCall(delay, ShowStar2);
             starCount = 2;
         }
         if (runCtrl.gameTime >= runCtrl.three)
         {
             delay += starIntervalDelay;
-            DOVirtual.DelayedCall(delay, SS3);
+            DOVirtual.DelayedCall(delay, ShowStar3);
             starCount = 3;
         }
         if (lastStarGrade < starCount)
         {
-            PlayerPrefs.SetInt(("Level" + Main.GetSingle().nowlevel), starCount);
+            PlayerPrefs.SetInt("Level" + Main.GetSingle().nowlevel, starCount);
         }
-        Debug.Log(("Grade : " + starCount + " Left Time " + runCtrl.gameTime));
+        Debug.Log("Grade : " + starCount + " Left Time " + runCtrl.gameTime);
         if (PlayerPrefs.GetInt("Level" + (Main.GetSingle().nowlevel + 1), -1) == -1)
         {
-            PlayerPrefs.SetInt(("Level" + (Main.GetSingle().nowlevel + 1)), 0);
+            PlayerPrefs.SetInt("Level" + (Main.GetSingle().nowlevel + 1), 0);
         }
         DOVirtual.DelayedCall(delay, ShowOver);
     }
@@ -64,26 +64,26 @@ public class WinMenu : MonoBehaviour
     {
 
         UITween.ShowTween("WinMenu");
-        DOVirtual.DelayedCall(0.5f, new TweenCallback(() =>
+        DOVirtual.DelayedCall(0.5f, () =>
         {
             RatemeLevelHandler.GetInstance().CompleteLevel(Main.GetSingle().nowlevel.ToString(), () =>
             {
                 UITween.ShowTween("RateOver");
             });
-        }));
+        });
 
     }
-    void SS1()
+    void ShowStar1()
     {
         PlayStarEffect(0, 1);
         UITween.ShowTween("Star1");
     }
-    void SS2()
+    void ShowStar2()
     {
         PlayStarEffect(1, 1.2f);
         UITween.ShowTween("Star2");
     }
-    void SS3()
+    void ShowStar3()
     {
         PlayStarEffect(2, 1.4f);
         UITween.ShowTween("Star3");
