@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class ShipCtrlor : MonoBehaviour {
 
+    public tk2dButton ctrltor;
     /// <summary>
     /// isPress is true between this tk2d button's down and up events.
     /// </summary>
-    public tk2dButton ctrltor;
     public bool isPress;
 	// Use this for initialization
     void Start () {

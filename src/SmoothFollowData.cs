@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Pure settings container; serializable so it can be edited in the Inspector as part of a
+/// list.
+/// </summary>
 [System.Serializable]
 public class SmoothFollowData
 {
@@ -10,10 +14,6 @@ public class SmoothFollowData
     public float heightDamping;
     public float distance = 10.0f;
     public float height = 5.0f;
-    /// <summary>
-    /// Pure settings container; serializable so it can be edited in the Inspector as part of a
-    /// list.
-    /// </summary>
     public float distanceScale = 1.0f;
     public float angleOffset;
     public Vector3 positionOffset;
